@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class OptionsListController : MonoBehaviour {
+    
+    public UIPanel scrollView;
+    public UIGrid grid;
+    public UILabel[] optionbuttons;
+    public UISprite[] optiontriggers;
+    public GameObject backbutton;
+    public UISlider[] sliders;
+    
+    
+
+	void Start () {
+        // Lays out the grid on the first geometry update, then reposition unsubscribes itself.
+        this.scrollView.onGeometryUpdated += this.reposition;
+        
+	}
+    
+    private void reposition() {
+        // Rows are 1.3 times the trigger height: height 100 gives 130.
+        this.grid.cellHeight = this.optiontriggers[0].height*1.3f;
+        this.grid.cellWidth = this.optiontriggers[0].width;
+        this.grid.Reposition();
+        
+        this.scrollView.GetComponent<UIScrollView>().ResetPosition();
+        this.scrollView.onGeometryUpdated -= this.reposition;
+    }
+
+    void Update () {
+        if (Constants.FUNBOX) {
+            
+            GameObject selectedObject = UICamera.selectedObject;
+            
+            // In controller mode, the selection falls back to the first trigger when nothing or a
+            // non-button is selected.
+            if (selectedObject == null) {
+                UICamera.selectedObject = optiontriggers[0].gameObject;
+                selectedObject = optiontriggers[0].gameObject;
+            }
+            
+            if (selectedObject.GetComponent<UIButton>() == null) {
+                UICamera.selectedObject = optiontriggers[0].gameObject;
+                selectedObject = optiontriggers[0].gameObject;
+            }
+            
+            // trystart is how far the selected row lies below the panel top, after the panel's
+            // current scroll.
+            float trystart = Mathf.Abs(selectedObject.transform.parent.transform.localPosition.y) - this.scrollView.transform.localPosition.y;
+            
+            // Visible means the row fits fully inside the panel: above 0 and its bottom below
+            // scrollView.height.
+            bool visibletostart = trystart > 0f && trystart + optiontriggers[0].height < scrollView.height;
+            // The back button never triggers scrolling.
+            if (!visibletostart && selectedObject != this.backbutton) {
+                float yoffset = 0;
+                if (trystart <= 0f) {
+                    yoffset = trystart;
+                } else {
+                    // Below the view, for example height 500, trigger 100 and trystart 550 give
+                    // 500 - 550 + 100 = 50.
+                    yoffset = (this.scrollView.height - trystart) + optiontriggers[0].height;
+                }
+                SpringPanel.Begin(scrollView.gameObject, new Vector3(0, yoffset, 0), 20f);
+                
+            }
+        }
+   }
+}
