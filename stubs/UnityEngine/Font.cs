@@ -1,0 +1,15 @@
+// Stand-in for Unity's engine: Font, a named font asset (no glyphs).
+namespace UnityEngine
+{
+    public class Font : Object
+    {
+        public Font()
+        {
+        }
+
+        public Font(string name)
+        {
+            this.name = name;
+        }
+    }
+}

@@ -1,0 +1,1 @@
+namespace UnityEngine { public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting } }

@@ -1,0 +1,185 @@
+using UnityEngine;
+using Xunit;
+
+// The menu jobs, played through the start's commands on the scene the program builds.
+public class MenuTests
+{
+    public MenuTests()
+    {
+        // A new process starts with these statics clear; the tests share one process.
+        GUIController.isGamestarted = false;
+        ProfileManager.menuLevel = 0;
+        TestScene.Start();
+    }
+
+    static string Run(params string[] lines)
+    {
+        string output = "";
+        foreach (string line in lines)
+            output += Commands.Run(line);
+        return output;
+    }
+
+    [Fact]
+    public void MainMenuShowsBestScoreAndCoins()
+    {
+        ProfileManager.Score = 1234;
+        ProfileManager.Coins = 56;
+        TestScene.Restart();
+
+        string shown = Run("wait 1", "show");
+
+        Assert.Contains("Best | 1234", shown);
+        Assert.Contains("Coins | 56", shown);
+        Assert.Contains("buttons: GUI_ngui_playButton GUI_ngui_optionsButton GUI_ngui_quitButton", shown);
+    }
+
+    [Fact]
+    public void PlayOpensDifficultiesWithNormalAndHardLockedUntilUnlocked()
+    {
+        string shown = Run("wait 1", "click GUI_ngui_playButton", "wait 1", "show");
+
+        Assert.Contains("Easy | Normal | Hard | Back", shown);
+        Assert.Contains("GUI_ngui_easyButton GUI_ngui_normalButton(locked) GUI_ngui_hardButton(locked)", shown);
+        Assert.Contains("no button GUI_ngui_playButton", Run("click GUI_ngui_playButton"));
+        Run("click GUI_ngui_normalButton", "wait 1");
+        Assert.Equal(0, ProfileManager.DifficultyLevel);
+        Assert.Null(GameObject.Find("GUI_ngui_checkpointSelectorWindow"));
+
+        // Finishing the easy course unlocks normal; the menu comes back where the player left it.
+        ProfileManager.EnabledDifficultyLevel = 1;
+        TestScene.Restart();
+        shown = Run("wait 1", "show");
+
+        Assert.Contains("GUI_ngui_easyButton GUI_ngui_normalButton GUI_ngui_hardButton(locked)", shown);
+    }
+
+    [Fact]
+    public void DifficultyOpensCheckpointGridAndFirstCheckpointStartsRace()
+    {
+        Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1");
+
+        UIButton[] grid = GameObject.Find("checkpointGrid").GetComponentsInChildren<UIButton>();
+        Assert.Equal(ProfileManager.levelsCount[0], grid.Length);
+        Assert.True(grid[0].isEnabled);
+        // The others are locked, and their price is more than the coins the profile holds.
+        Assert.False(grid[1].isEnabled);
+        Assert.Contains("1 | Best: 0 | 2 | Price: 100", Run("show"));
+
+        Run("click GUI_ChpointButton 1", "wait 1");
+
+        Assert.NotNull(Object.FindObjectOfType<PlayerController>());
+        Assert.True(GUIController.isGamestarted);
+        Assert.Contains("player: health 100", Run("show"));
+    }
+
+    [Fact]
+    public void SettingsChangeAndKeepTheProfile()
+    {
+        Run("wait 1", "click GUI_ngui_optionsButton", "wait 1", "click GUI_ngui_settingsButton", "wait 1");
+        Assert.Contains("Music | ON | Sound FX | ON | Shadows | GFX level | MEDIUM", Run("show"));
+
+        Run("click GUI_ngui_settingsMusicButton", "click GUI_ngui_settingsSfxButton", "click GUI_ngui_settingsShadowButton");
+        Assert.Equal(0, ProfileManager.PlayerMusic);
+        Assert.Equal(0, ProfileManager.PlayerSound);
+        Assert.True(ProfileManager.GFXShadow);
+        Assert.Equal(LightShadows.Hard, Object.FindObjectOfType<GUIController>().mainLight.shadows);
+        Assert.Contains("Music | Sound FX | Shadows | ON | GFX level", Run("show"));
+
+        // The GFX level cycles through its names.
+        Run("click GUI_ngui_settingsGfxlevelButton");
+        Assert.Contains("GFX level | HIGH", Run("show"));
+        Run("click GUI_ngui_settingsGfxlevelButton");
+        Assert.Contains("GFX level | LOW", Run("show"));
+        Assert.Equal(0, ProfileManager.GFXLevel);
+
+        GameObject.Find("GUI_ngui_settingsMusicVolumeSlider").GetComponent<UISlider>().value = 0.4f;
+        GameObject.Find("GUI_ngui_settingsSfxVolumeSlider").GetComponent<UISlider>().value = 0.6f;
+        Assert.Contains("Music volume | 0.4 | Sound volume | 0.6", Run("show"));
+
+        TestScene.Restart();
+        Run("wait 1");
+
+        Assert.Equal(0, ProfileManager.PlayerMusic);
+        Assert.Equal(0, ProfileManager.PlayerSound);
+        Assert.Equal(0.4f, ProfileManager.PlayerMusicVolume);
+        Assert.Equal(0.6f, ProfileManager.PlayerSoundVolume);
+        Assert.Equal(0, ProfileManager.GFXLevel);
+        // The options menu reopens, and the settings show what was kept.
+        Run("click GUI_ngui_settingsButton", "wait 1");
+        Assert.Contains("Music | Sound FX | Shadows | ON | GFX level | LOW", Run("show"));
+    }
+
+    [Fact]
+    public void StatisticsAndCreditsPopupsOpenAndClose()
+    {
+        ProfileManager.killedEnemies = 7;
+        Run("wait 1", "click GUI_ngui_optionsButton", "wait 1", "click GUI_ngui_settingsButton", "wait 1");
+
+        Assert.Contains("popup: time spent in game:", Run("click GUI_ngui_settingsStatisticsButton", "wait 1", "show"));
+        Assert.Contains("killed enemies: 7", Run("show"));
+        Run("click statisticsPopupWindow_okButton", "wait 1");
+        Assert.DoesNotContain("popup:", Run("show"));
+
+        Assert.Contains("popup: programming, graphics", Run("click GUI_ngui_settingsCreditsButton", "wait 1", "show"));
+        Run("click generalPopupWindow_okButton", "wait 1");
+        Assert.DoesNotContain("popup:", Run("show"));
+    }
+
+    [Fact]
+    public void PauseStopsTheRaceResumeGoesOnQuitGoesBackToTheMenu()
+    {
+        Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1", "click GUI_ChpointButton 1", "wait 1", "axis Horizontal 1", "wait 1");
+        Transform player = Object.FindObjectOfType<PlayerController>().transform;
+
+        Run("click HUD_pauseButton", "wait 1");
+        float x = player.position.x;
+        Run("wait 1");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(x, player.position.x);
+        Assert.Contains("Paused | Resume | Quit", Run("show"));
+
+        Run("click HUD_pauseMenu_unpauseButton", "wait 1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(player.position.x < x);
+
+        Run("click HUD_pauseButton", "wait 1", "click HUD_pauseMenu_quitButton", "wait 2");
+        Assert.False(GUIController.isGamestarted);
+        Assert.Null(Object.FindObjectOfType<PlayerController>());
+        // The menu reopens where the race was chosen.
+        Assert.Contains("buttons: GUI_ngui_easyButton", Run("show"));
+    }
+
+    [Fact]
+    public void QuitAsksThenQuits()
+    {
+        string shown = Run("wait 1", "click GUI_ngui_quitButton", "wait 1", "show");
+        Assert.Contains("popup: Are you sure you want to quit?", shown);
+        Assert.False(Engine.QuitRequested);
+
+        Run("click generalPopupWindow_okButton");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void ShopPurchaseIsAnsweredUnpaid()
+    {
+        // Offline, the shop is not reached.
+        Assert.Contains("popup: No internet connection...", Run("wait 1", "click GUI_ngui_optionsButton", "wait 1", "click GUI_ngui_shopButton", "wait 1", "show"));
+
+        System.Environment.SetEnvironmentVariable("GAME_ONLINE", "1");
+        try {
+            Run("click generalPopupWindow_okButton", "wait 1", "click GUI_ngui_shopButton", "wait 2");
+            Assert.Equal(2, Application.loadedLevel);
+            OnePF.OpenIAB.Reset();
+
+            Run("click shopItem");
+
+            Assert.Equal(ShopScene.Sku, OnePF.OpenIAB.LastSku);
+            Assert.False(OnePF.OpenIAB.LastPaid);
+            Assert.Equal(0, ProfileManager.Coins);
+        } finally {
+            System.Environment.SetEnvironmentVariable("GAME_ONLINE", null);
+        }
+    }
+}
