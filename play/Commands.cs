@@ -15,7 +15,7 @@ public static class Commands
     public static string Run(string line)
     {
         string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#"))
+        if (words.Length == 0)
             return "";
         try
         {

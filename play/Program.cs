@@ -10,6 +10,10 @@ public static class Program
         bool sample = args.Length > 0 && args[0] == "sample";
         Scene.Register(sample);
         Application.LoadLevel(0);
+        // The platform's launch reaches the game once its scene runs: GUIController subscribes to
+        // the platform's events in Start, on the first frame. (The sample reads the mode in Start.)
+        if (!sample)
+            Engine.Frame();
         Nemesis.Launch();
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)

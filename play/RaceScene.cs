@@ -263,7 +263,7 @@ public class RaceScene
             GameObject barrel = Child(go, "barrel1", place);
             barrel.tag = "obstacle";
             Box(barrel, Vector3.zero, new Vector3(1f, 1f, 1f), false);
-            Body(barrel, true);
+            Body(barrel, true).mass = 20f;
             barrelController bc = barrel.AddComponent<barrelController>();
             bc.explosion = Child(barrel, "explosion", Vector3.zero).AddComponent<ParticleEmitter>();
             bc.explosion.emit = false;
@@ -408,7 +408,7 @@ public class RaceScene
         Box(go, Vector3.zero, new Vector3(0.3f, 0.3f, 0.3f), false);
         Body(go, false);
         bulletController bullet = go.AddComponent<bulletController>();
-        bullet.lifeTime = 1.5f;
+        bullet.lifeTime = 2f;
         bullet.explosion = Child(go, "explosion", Vector3.zero).AddComponent<ParticleSystem>();
         bullet.explosion.loop = false;
         bullet.explosion.duration = 0.2f;
@@ -433,7 +433,7 @@ public class RaceScene
         GameObject go = Engine.NewPrefab(name);
         go.tag = "Player";
         Box(go, Vector3.zero, new Vector3(1f, 0.6f, 1f), false);
-        Body(go, false);
+        Body(go, false).mass = 50f;
         PlayerController pc = go.AddComponent<PlayerController>();
         Pool(go, BulletPrefab("playerBullet", "bullet"), 20);
         dronearmController arm = Child(go, "arm", new Vector3(0f, -0.2f, 0f)).AddComponent<dronearmController>();
@@ -451,6 +451,7 @@ public class RaceScene
         go.tag = "enemy";
         Box(go, Vector3.zero, new Vector3(1f, 0.6f, 1f), false);
         Rigidbody body = Body(go, false);
+        body.mass = 10f;
         body.constraints = RigidbodyConstraints.FreezeRotation;
         Pool(go, enemyBullet, 10);
         Source(go, Clip("propeller", 1f), true);
@@ -508,14 +509,15 @@ public class RaceScene
             body.GetComponent<Rigidbody>(), leftLeg.GetComponent<Rigidbody>(), rightLeg.GetComponent<Rigidbody>(), head.GetComponent<Rigidbody>()
         };
         GameObject cannons = Child(head, "cannons", new Vector3(0f, -0.8f, 0f));
-        boss.rightCanonPipe = Child(cannons, "rightCanonPipe", new Vector3(-0.3f, -0.2f, 0f));
+        boss.rightCanonPipe = Child(cannons, "rightCanonPipe", new Vector3(-0.4f, -0.2f, 0f));
         Box(boss.rightCanonPipe, Vector3.zero, new Vector3(0.3f, 0.8f, 0.3f), false);
-        boss.leftCanonPipe = Child(cannons, "leftCanonPipe", new Vector3(0.3f, -0.2f, 0f));
+        boss.leftCanonPipe = Child(cannons, "leftCanonPipe", new Vector3(0.4f, -0.2f, 0f));
         Box(boss.leftCanonPipe, Vector3.zero, new Vector3(0.3f, 0.8f, 0.3f), false);
-        // The cannons fire along their forward axis, turned onto the head's -y.
-        boss.rightCanon = Child(cannons, "rightCanon", new Vector3(-0.3f, -0.6f, 0f));
+        // The cannons sit either side of the line of fire at the head, and fire along their
+        // forward axis, turned onto the head's -y.
+        boss.rightCanon = Child(cannons, "rightCanon", new Vector3(-0.4f, -0.6f, 0f));
         boss.rightCanon.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-        boss.leftCanon = Child(cannons, "leftCanon", new Vector3(0.3f, -0.6f, 0f));
+        boss.leftCanon = Child(cannons, "leftCanon", new Vector3(0.4f, -0.6f, 0f));
         boss.leftCanon.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
         Child(head, "teeth", new Vector3(0f, -0.7f, -0.3f)).AddComponent<bossTeethController>();
 

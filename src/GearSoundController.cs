@@ -12,9 +12,7 @@ public class GearSoundController : MonoBehaviour {
         // Playback restarts only when the game runs near full speed (timeScale above 0.9) and
         // sound is on.
         if (!this.audiosource.isPlaying && Time.timeScale > 0.90f && ProfileManager.ShouldPlaySound() && this.audiosource.enabled) {
-            // This scales the current volume, so at setting 0.5 each restart lowers it again: 1,
-            // 0.5, 0.25.
-            this.audiosource.volume *= ProfileManager.PlayerSoundVolume;
+            this.audiosource.volume = ProfileManager.PlayerSoundVolume;
             this.audiosource.Play();
         }
     }

@@ -97,9 +97,7 @@ public class bossGunController : MonoBehaviour {
 				if(shouldplaysound)
 				if(machineGunLoopSFX.isPlaying == true)
 				{
-					// Volume is multiplied each time rather than assigned, so repeated stops keep
-					// lowering the end sound.
-					machineGunEndSFX.volume *= ProfileManager.PlayerSoundVolume;
+					machineGunEndSFX.volume = ProfileManager.PlayerSoundVolume;
 					machineGunLoopSFX.Stop();
 					machineGunEndSFX.Play();
 				}
@@ -112,7 +110,7 @@ public class bossGunController : MonoBehaviour {
 				if(shouldplaysound)
 				if(machineGunLoopSFX.isPlaying == false)
 				{
-					machineGunLoopSFX.volume *= ProfileManager.PlayerSoundVolume;
+					machineGunLoopSFX.volume = ProfileManager.PlayerSoundVolume;
 					machineGunLoopSFX.Play();
 				}
 			
@@ -139,7 +137,7 @@ public class bossGunController : MonoBehaviour {
 				{
 					if(shouldplaysound)		
 					{
-						machineGunEndSFX.volume *= ProfileManager.PlayerSoundVolume;
+						machineGunEndSFX.volume = ProfileManager.PlayerSoundVolume;
 						machineGunLoopSFX.Stop();
 						machineGunEndSFX.Play();
 					}

@@ -24,9 +24,7 @@ public class obstaclePipeSoundController : MonoBehaviour {
             
             if(gurgle.isPlaying == false)
             {
-                // The volume is multiplied on every restart, so it compounds each time the clip
-                // finishes and replays.
-                gurgle.volume *= ProfileManager.PlayerSoundVolume;
+                gurgle.volume = ProfileManager.PlayerSoundVolume;
                 gurgle.Play();   
             }
         }

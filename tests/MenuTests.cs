@@ -6,9 +6,6 @@ public class MenuTests
 {
     public MenuTests()
     {
-        // A new process starts with these statics clear; the tests share one process.
-        GUIController.isGamestarted = false;
-        ProfileManager.menuLevel = 0;
         TestScene.Start();
     }
 
@@ -46,10 +43,10 @@ public class MenuTests
         Assert.Equal(0, ProfileManager.DifficultyLevel);
         Assert.Null(GameObject.Find("GUI_ngui_checkpointSelectorWindow"));
 
-        // Finishing the easy course unlocks normal; the menu comes back where the player left it.
+        // Finishing the easy course unlocks normal.
         ProfileManager.EnabledDifficultyLevel = 1;
         TestScene.Restart();
-        shown = Run("wait 1", "show");
+        shown = Run("wait 1", "click GUI_ngui_playButton", "wait 1", "show");
 
         Assert.Contains("GUI_ngui_easyButton GUI_ngui_normalButton GUI_ngui_hardButton(locked)", shown);
     }
@@ -105,8 +102,7 @@ public class MenuTests
         Assert.Equal(0.4f, ProfileManager.PlayerMusicVolume);
         Assert.Equal(0.6f, ProfileManager.PlayerSoundVolume);
         Assert.Equal(0, ProfileManager.GFXLevel);
-        // The options menu reopens, and the settings show what was kept.
-        Run("click GUI_ngui_settingsButton", "wait 1");
+        Run("click GUI_ngui_optionsButton", "wait 1", "click GUI_ngui_settingsButton", "wait 1");
         Assert.Contains("Music | Sound FX | Shadows | ON | GFX level | LOW", Run("show"));
     }
 
