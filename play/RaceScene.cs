@@ -87,6 +87,7 @@ public class RaceScene
         lg.platforms = platforms;
         lg.obstacles = obstacles;
         lg.platformWidths = new float[platforms.Length];
+        // The random plans (multiplayer) stay flat.
         lg.platformYDeltaMultiplier = new int[platforms.Length];
         for (int i = 0; i < platforms.Length; i++)
         {
@@ -150,7 +151,7 @@ public class RaceScene
     // ---- course pieces ----
 
     // A platform of n elements, each 2.5 wide with its gateway at flight height over its middle;
-    // obstacles may stand on the odd elements, so coin arcs are strung over the even ones.
+    // obstacles may stand on the odd elements, and coin arcs are strung only after an even one.
     static GameObject PlatformPrefab(string name, int n)
     {
         GameObject go = Engine.NewPrefab(name);
@@ -179,7 +180,7 @@ public class RaceScene
     {
         GameObject go = PlatformPrefab("platform_Gear", 2);
         GameObject gear = Child(go, "Gear", new Vector3(-2.5f, 6f, 2f));
-        Source(gear, Clip("gear", 2f), true);
+        Source(gear, Clip("gear", 1f), false);
         gear.AddComponent<GearSoundController>();
         return go;
     }
@@ -281,12 +282,12 @@ public class RaceScene
     // a shot plate slides away out of the gap.
     GameObject PlatesPrefab()
     {
-        Obstacle obstacle = NewObstacle("obstacle_plates", new Vector3(-1.25f, 3.14f, 0f), 1f);
+        Obstacle obstacle = NewObstacle("obstacle_plates", new Vector3(-1.25f, 2.64f, 0f), 0.4f);
         obstacle.isRandomPlaced = true;
         GameObject go = obstacle.gameObject;
         ObstaclePlatesController plates = go.AddComponent<ObstaclePlatesController>();
-        plates.lowerpos = new Vector3(-1.25f, 2.5f, 0f);
-        plates.upperpos = new Vector3(-1.25f, 4f, 0f);
+        plates.lowerpos = new Vector3(-1.25f, 2f, 0f);
+        plates.upperpos = new Vector3(-1.25f, 4.6f, 0f);
         plates.LowerElem = Child(go, "lowerPlate", plates.lowerpos).transform;
         plates.UpperElem = Child(go, "upperPlate", plates.upperpos).transform;
         ShotPlate(plates.LowerElem.gameObject, -2f);
@@ -302,7 +303,7 @@ public class RaceScene
     {
         GameObject plate = Child(elem, "plate", Vector3.zero);
         plate.tag = "obstacle";
-        Box(plate, Vector3.zero, new Vector3(0.5f, 0.2f, 2f), false);
+        Box(plate, Vector3.zero, new Vector3(0.3f, 0.1f, 2f), false);
         plate.AddComponent<Animator>();
         obstaclePlateShot shot = plate.AddComponent<obstaclePlateShot>();
         shot.startPos = 0f;
@@ -353,19 +354,20 @@ public class RaceScene
 
     static GameObject PipeObstaclePrefab()
     {
-        GameObject go = NewObstacle("obstacle_pipe", new Vector3(-1.25f, 1.8f, 0f), 0.5f).gameObject;
+        GameObject go = NewObstacle("obstacle_pipe", new Vector3(-1.25f, 1.2f, 0f), 0.4f).gameObject;
         AddPipe(go, new Vector3(-1.25f, 0f, 0f));
         return go;
     }
 
-    // A gurgling pipe hanging from above, its lower end placed at random 2.5 to 5 over the floor.
+    // A gurgling pipe across the course, placed at random 2.5 to 5 over the floor; the flight
+    // path passes under it.
     static void AddPipe(GameObject go, Vector3 place)
     {
         GameObject pipe = Child(go, "pipe", place);
         pipe.tag = "obstacle";
-        Box(pipe, new Vector3(0f, 4f, 0f), new Vector3(0.6f, 8f, 2f), false);
+        Box(pipe, Vector3.zero, new Vector3(0.3f, 0.3f, 4f), false);
         pipe.AddComponent<obstaclePipePlacer>();
-        Source(pipe, Clip("gurgle", 3f), false);
+        Source(pipe, Clip("gurgle", 1f), false);
         pipe.AddComponent<obstaclePipeSoundController>();
     }
 
@@ -387,7 +389,7 @@ public class RaceScene
         GameObject go = Engine.NewPrefab(name);
         go.tag = "powerup";
         Box(go, Vector3.zero, new Vector3(0.8f, 0.8f, 2f), true);
-        go.AddComponent<PowerupSFXController>().pickupSfx = Clip(name + "Pickup", 0.5f);
+        go.AddComponent<PowerupSFXController>().pickupSfx = Clip(name + "Pickup", 1f);
         return go;
     }
 
@@ -449,7 +451,7 @@ public class RaceScene
     {
         GameObject go = Engine.NewPrefab("drone");
         go.tag = "enemy";
-        Box(go, Vector3.zero, new Vector3(1f, 0.6f, 1f), false);
+        Box(go, Vector3.zero, new Vector3(0.8f, 0.4f, 0.8f), false);
         Rigidbody body = Body(go, false);
         body.mass = 10f;
         body.constraints = RigidbodyConstraints.FreezeRotation;

@@ -324,7 +324,7 @@ public class enemyController : MonoBehaviour {
 			// percent divided by 100.
 			float percent = (3 - ProfileManager.DifficultyLevel) * 10 * (0.01f * Constants.bulletWoundPercent[PlayerPrefs.GetInt ("vehicle", 0)]);
 			// The kill is counted before Hurt, because Hurt clamps health at zero.
-			if (this.health - percent <= 0) {
+			if (this.shield <= 0 && this.health > 0 && this.health - maxhealth * (percent / 100.0f) <= 0) {
 				ProfileManager.killedEnemies++;
 			}
 			this.Hurt (percent);

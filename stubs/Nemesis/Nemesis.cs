@@ -24,6 +24,7 @@ public static class Nemesis {
 	static int lastScore;
 	static bool lastScoreIsFinal;
 	static int opponentScore;
+	static bool clientIsLoaded;
 	static MatchClock clock;
 
 	/// <summary>What the platform does when it launches the game: it reports the mode from
@@ -36,6 +37,10 @@ public static class Nemesis {
 		OnGameModeChanged?.Invoke();
 		if (Data.GameMode == Data.NemesisGameMode.MULTIPLAYER) {
 			OnGameJoined?.Invoke(LocalUserID, Data.GetPlayersData(0).nick, OpponentUserID, Data.GetPlayersData(1).nick);
+		}
+		// A client that reported itself loaded before the launch gets its game now.
+		if (clientIsLoaded) {
+			clientLoaded();
 		}
 	}
 
@@ -52,10 +57,11 @@ public static class Nemesis {
 		OnSeedArrived?.Invoke(seed);
 	}
 
-	/// <summary>The client has built its level: the server starts the match of
-	/// NEMESIS_GAME_TIME seconds (120 when unset).</summary>
+	/// <summary>The client has built its level: the server starts its timed game (in MULTIPLAYER,
+	/// the match against the opponent) of NEMESIS_GAME_TIME seconds (120 when unset).</summary>
 	public static void clientLoaded() {
-		if (Data.GameMode != Data.NemesisGameMode.MULTIPLAYER || Data.GameIsRunning) {
+		clientIsLoaded = true;
+		if (Data.GameMode == Data.NemesisGameMode.NONE || Data.GameIsRunning) {
 			return;
 		}
 		string gameTime = Environment.GetEnvironmentVariable("NEMESIS_GAME_TIME");
@@ -115,6 +121,7 @@ public static class Nemesis {
 		lastScore = 0;
 		lastScoreIsFinal = false;
 		opponentScore = 0;
+		clientIsLoaded = false;
 		Data.Reset();
 	}
 

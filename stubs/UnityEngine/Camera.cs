@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine
 {
+    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;

@@ -1,1 +1,0 @@
-namespace UnityEngine { public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting } }

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The platform's jobs: the multiplayer match on the start's scene, and the platform SDK sample.
+public class MatchTests
+{
+    static string Run(params string[] lines)
+    {
+        string output = "";
+        foreach (string line in lines)
+            output += Commands.Run(line);
+        return output;
+    }
+
+    // The course laid so far: every platform and obstacle where it stands.
+    static string Course()
+    {
+        return string.Join(" ", UnityEngine.Object.FindObjectsOfType<Platform>().Select(p => p.name + p.transform.position)
+            .Concat(UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(o => o.name + o.transform.position)).OrderBy(s => s));
+    }
+
+    // A 10 s match on seed 42 where the player crashes 2 s in: its course, and the end screen after
+    // the opponent scored that much (-1: as much as the player).
+    static (string course, string end) CrashedMatch(int opponentScore)
+    {
+        TestScene.Start(mode: "MULTIPLAYER");
+        Run("wait 2");
+        string course = Course();
+        UnityEngine.Object.FindObjectOfType<PlayerController>().Hurt(1000, false);
+        Run("wait 1");
+        Assert.Contains("Waiting for your opponent to finish...", Run("show"));
+        // The final score went at the crash: the server keeps it.
+        Assert.Equal(GUIController.score + GUIController.scorebonus, Nemesis.LastScore);
+        Nemesis.SetOpponentScore(opponentScore < 0 ? Nemesis.LastScore : opponentScore);
+        Run("wait 8");
+        return (course, Run("show"));
+    }
+
+    [Fact]
+    public void MatchRunsFromSeedToResult()
+    {
+        Environment.SetEnvironmentVariable("NEMESIS_SEED", "42");
+        Environment.SetEnvironmentVariable("NEMESIS_GAME_TIME", "10");
+        try
+        {
+            TestScene.Start(mode: "MULTIPLAYER");
+            Run("wait 2");
+            string course = Course();
+            Assert.Equal(42, Nemesis.Data.RandomSeed);
+            // The platform's average skill (1500) picks the middle difficulty.
+            Assert.Equal(1, UnityEngine.Object.FindObjectOfType<levelGenerator2>().difficultyLevel);
+            // The race runs at once, with no start tap, and its score goes to the server every second.
+            Assert.True(GUIController.isPlayerStartedGame);
+            Run("wait 1");
+            int sent = Nemesis.LastScore;
+            Assert.InRange(sent, 1, GUIController.score + GUIController.scorebonus);
+            Run("wait 1");
+            Assert.True(Nemesis.LastScore > sent);
+            Nemesis.SetOpponentScore(21);
+            Assert.Contains(" | 21\n", Run("wait 0.1", "show"));
+            Run("wait 6");
+            Assert.Contains("You Won! | Player's score: " + Nemesis.LastScore + " | Opponent's score: 21 | Exit", Run("show"));
+
+            // Crashed against a higher score: lost; the same seed lays the same course.
+            var lost = CrashedMatch(5000);
+            Assert.Equal(course, lost.course);
+            Assert.Contains("You Lost | Player's score: " + Nemesis.LastScore + " | Opponent's score: 5000", lost.end);
+            Assert.Contains("Draw | Player's score: " + Nemesis.LastScore + " | Opponent's score: " + Nemesis.LastScore, CrashedMatch(-1).end);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("NEMESIS_SEED", null);
+            Environment.SetEnvironmentVariable("NEMESIS_GAME_TIME", null);
+        }
+    }
+
+    [Fact]
+    public void SampleJumpsRebuildsItsLevelAndReportsTheScore()
+    {
+        TestScene.Start(sample: true);
+        // The floor and the ceiling, a block a unit along the level.
+        Assert.Equal(2 * 100, GameObject.FindGameObjectsWithTag("GameController").Length);
+        Transform player = GameObject.Find("player").transform;
+
+        Run("key Space down", "key Space up", "wait 0.2");
+        Assert.True(player.position.x > 5);
+        Assert.True(ExampleGameController.Score > 0);
+        float x = player.position.x;
+        Run("key Mouse0 down", "key Mouse0 up", "wait 0.2");
+        Assert.True(player.position.x > x);
+
+        // Leaving the bounds rebuilds the level and puts the player back.
+        GameObject block = GameObject.FindGameObjectsWithTag("GameController")[0];
+        for (int frame = 0; frame < 600 && block != null; frame++)
+            Engine.Frame();
+        Assert.True(block == null);
+        Assert.Equal(2 * 100, GameObject.FindGameObjectsWithTag("GameController").Length);
+        Assert.Equal(new Vector3(5, 5, 0), player.position);
+        // The score went to the platform.
+        Assert.Equal(ExampleGameController.Score, Nemesis.LastScore);
+    }
+}
