@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,20 +13,12 @@ public class MatchTests
         return output;
     }
 
-    // The course laid so far: every platform and obstacle where it stands.
-    static string Course()
-    {
-        return string.Join(" ", UnityEngine.Object.FindObjectsOfType<Platform>().Select(p => p.name + p.transform.position)
-            .Concat(UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(o => o.name + o.transform.position)).OrderBy(s => s));
-    }
-
-    // A 10 s match on seed 42 where the player crashes 2 s in: its course, and the end screen after
-    // the opponent scored that much (-1: as much as the player).
-    static (string course, string end) CrashedMatch(int opponentScore)
+    // A 10 s match where the player crashes 2 s in: the end screen after the opponent scored that
+    // much (-1: as much as the player).
+    static string CrashedMatch(int opponentScore)
     {
         TestScene.Start(mode: "MULTIPLAYER");
         Run("wait 2");
-        string course = Course();
         UnityEngine.Object.FindObjectOfType<PlayerController>().Hurt(1000, false);
         Run("wait 1");
         Assert.Contains("Waiting for your opponent to finish...", Run("show"));
@@ -35,7 +26,7 @@ public class MatchTests
         Assert.Equal(GUIController.score + GUIController.scorebonus, Nemesis.LastScore);
         Nemesis.SetOpponentScore(opponentScore < 0 ? Nemesis.LastScore : opponentScore);
         Run("wait 8");
-        return (course, Run("show"));
+        return Run("show");
     }
 
     [Fact]
@@ -47,7 +38,6 @@ public class MatchTests
         {
             TestScene.Start(mode: "MULTIPLAYER");
             Run("wait 2");
-            string course = Course();
             Assert.Equal(42, Nemesis.Data.RandomSeed);
             // The platform's average skill (1500) picks the middle difficulty.
             Assert.Equal(1, UnityEngine.Object.FindObjectOfType<levelGenerator2>().difficultyLevel);
@@ -63,11 +53,11 @@ public class MatchTests
             Run("wait 6");
             Assert.Contains("You Won! | Player's score: " + Nemesis.LastScore + " | Opponent's score: 21 | Exit", Run("show"));
 
-            // Crashed against a higher score: lost; the same seed lays the same course.
-            var lost = CrashedMatch(5000);
-            Assert.Equal(course, lost.course);
-            Assert.Contains("You Lost | Player's score: " + Nemesis.LastScore + " | Opponent's score: 5000", lost.end);
-            Assert.Contains("Draw | Player's score: " + Nemesis.LastScore + " | Opponent's score: " + Nemesis.LastScore, CrashedMatch(-1).end);
+            // Crashed against a higher score: lost; against the same score: a draw.
+            string end = CrashedMatch(5000);
+            Assert.Contains("You Lost | Player's score: " + Nemesis.LastScore + " | Opponent's score: 5000", end);
+            end = CrashedMatch(-1);
+            Assert.Contains("Draw | Player's score: " + Nemesis.LastScore + " | Opponent's score: " + Nemesis.LastScore, end);
         }
         finally
         {

@@ -15,9 +15,6 @@ public class RaceTests
 
     public RaceTests()
     {
-        // A new process starts with these statics clear; the tests share one process.
-        GUIController.isGamestarted = false;
-        ProfileManager.menuLevel = 0;
         TestScene.Start();
         lg = Object.FindObjectOfType<levelGenerator2>();
         gui = Object.FindObjectOfType<GUIController>();
