@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The player's vehicle. It drives along the course toward -x once the race has started, is
-/// steered up and down by a touch drag or the Vertical axis, fires pooled bullets (ObjectPooler on
-/// this object) from the fire button or the Space key, and reports damage, death and checkpoints.
+/// steered up and down by a touch drag or the Vertical axis (dragged or pushed back, it brakes),
+/// fires pooled bullets (ObjectPooler on this object) from the fire button or the Space key, and
+/// reports damage, death and checkpoints.
 /// </summary>
 public class PlayerController : MonoBehaviour {
 
@@ -103,9 +104,9 @@ public class PlayerController : MonoBehaviour {
 		}
 		rb.velocity = Vector3.zero;
 
-		speed = Mathf.Min(speed + acceleration * Time.deltaTime, maxSpeed);
-
 		float steer = Input.GetAxis("Vertical");
+		// Back input (left, the way the course came from) brakes, so the vehicle can hold off the boss.
+		float throttle = 1 + Mathf.Clamp(Input.GetAxis("Horizontal"), -1f, 0f);
 		bool firing = Input.GetKey(KeyCode.Space);
 		bool touchSteering = false;
 		foreach (Touch touch in Input.touches) {
@@ -120,6 +121,7 @@ public class PlayerController : MonoBehaviour {
 				Vector3 touchpos = new Vector3(touch.position.x, touch.position.y, 0);
 				// A drag of a tenth of the screen height steers at full rate.
 				steer = Mathf.Clamp((touchpos.y - steerOrigin.y) / (Screen.height * 0.1f), -1f, 1f);
+				throttle = 1 + Mathf.Clamp((touchpos.x - steerOrigin.x) / (Screen.height * 0.1f), -1f, 0f);
 				guicontroller.placeJoystick(touchpos, steerOrigin);
 				if (touch.phase == TouchPhase.Ended) {
 					touchSteering = false;
@@ -131,6 +133,7 @@ public class PlayerController : MonoBehaviour {
 			guicontroller.placeJoystick(steerOrigin, steerOrigin);
 		}
 		isSteering = touchSteering;
+		speed = Mathf.MoveTowards(speed, maxSpeed * throttle, acceleration * Time.deltaTime);
 
 		transform.position += new Vector3(-speed * Time.deltaTime, steer * steerSpeed * Time.deltaTime, 0);
 

@@ -65,6 +65,12 @@ public class PlayerTests
         Assert.InRange(ProfileManager.PlayerCheckpointBestScores[0][0], 39, 42);
         Assert.Equal(new[] { 0, -1 }, ProfileManager.PlayerCheckPoints[0].GetRange(1, 2));
 
+        // Held back, it brakes to a stop.
+        Run("axis Horizontal -1", "wait 2.5");
+        float x = pc.transform.position.x;
+        Run("wait 0.5");
+        Assert.True(pc.Speed == 0 && x == pc.transform.position.x);
+
         // The drone's bullets, put on the vehicle, take the shield before any health.
         ObjectPooler gun = GameObject.FindGameObjectWithTag("enemy").GetComponent<ObjectPooler>();
         for (int i = 0; i < 60 && pc.health > 0; i++)
