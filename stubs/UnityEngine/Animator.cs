@@ -16,12 +16,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        // With no transitions to consume it, a trigger stays set until ResetTrigger; GetBool reads it.
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters[name] = false; }
 
-        public int GetInteger(string name) { return Get<int>(name); }
-        public bool GetBool(string name) { return Get<bool>(name); }
         public float GetFloat(string name) { return Get<float>(name); }
     }
 }

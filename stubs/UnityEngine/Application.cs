@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public static int loadedLevel { get; internal set; }
 
-        public static bool isPlaying { get { return true; } }
-
         // Host API: the builder that makes scene `index` (what the editor's scene file holds in Unity).
         public static void RegisterScene(int index, Action build)
         {

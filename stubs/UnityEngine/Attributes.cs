@@ -20,9 +20,5 @@ namespace UnityEngine
         internal readonly Type[] Types;
 
         public RequireComponent(Type requiredComponent) { Types = new Type[] { requiredComponent }; }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { Types = new Type[] { requiredComponent, requiredComponent2 }; }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { Types = new Type[] { requiredComponent, requiredComponent2, requiredComponent3 }; }
     }
 }

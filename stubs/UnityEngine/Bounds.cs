@@ -14,9 +14,7 @@ namespace UnityEngine
             extentsValue = size * 0.5f;
         }
 
-        public Vector3 center { get { return centerValue; } }
         public Vector3 size { get { return extentsValue * 2f; } }
-        public Vector3 extents { get { return extentsValue; } }
         public Vector3 min { get { return centerValue - extentsValue; } }
         public Vector3 max { get { return centerValue + extentsValue; } }
 

@@ -113,7 +113,6 @@ namespace UnityEngine
     {
         public Vector2 offset = Vector2.zero;
         public Vector2 size = Vector2.one;
-        public bool isTrigger;
 
         public bool OverlapPoint(Vector2 point)
         {

@@ -31,18 +31,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, null, options);
-        }
     }
 }

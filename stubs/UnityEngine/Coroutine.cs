@@ -29,18 +29,16 @@ namespace UnityEngine
 
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string methodName;
         internal bool done;
         internal Wait wait;
         internal float resumeAt;
         internal int yieldFrame;
         readonly List<Coroutine> waiters = new List<Coroutine>();
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            this.methodName = methodName;
         }
 
         // True when the routine should run again in the current phase of the frame loop.

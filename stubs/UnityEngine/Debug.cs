@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Write("", message); }
 
-        public static void LogWarning(object message) { Write("Warning: ", message); }
-
         public static void LogError(object message) { Write("Error: ", message); }
 
         static void Write(string level, object message)

@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public class Font : Object
     {
-        public Font()
-        {
-        }
-
         public Font(string name)
         {
             this.name = name;

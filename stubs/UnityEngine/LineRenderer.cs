@@ -13,13 +13,6 @@ namespace UnityEngine
             endColor = end;
         }
 
-        public void SetVertexCount(int count)
-        {
-            Vector3[] resized = new Vector3[Mathf.Max(count, 0)];
-            System.Array.Copy(positions, resized, Mathf.Min(positions.Length, resized.Length));
-            positions = resized;
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= positions.Length)

@@ -25,24 +25,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return StartCoroutine(routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            MethodInfo method = Messages.Find(GetType(), methodName, value != null);
-            if (method == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
-            IEnumerator routine = method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null) as IEnumerator;
-            return routine == null ? null : StartCoroutine(routine, methodName);
-        }
-
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
-        {
             if (routine == null)
                 return null;
             if (destroyed || (object)owner == null || !owner.activeInHierarchy)
@@ -50,7 +32,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine(this, routine, methodName);
+            Coroutine co = new Coroutine(this, routine);
             running.Add(co);
             Engine.coroutines.Add(co);
             co.Step();
@@ -61,20 +43,6 @@ namespace UnityEngine
         {
             if (routine != null && routine.owner == this)
                 routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in running.ToArray())
-                if (co.routine == routine)
-                    co.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in running.ToArray())
-                if (co.methodName == methodName)
-                    co.Stop();
         }
 
         public void StopAllCoroutines()
@@ -88,39 +56,11 @@ namespace UnityEngine
             Engine.invocations.Add(new Invocation(this, methodName, Time.time + time, -1f));
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.invocations.Add(new Invocation(this, methodName, Time.time + time, repeatRate));
-        }
-
-        public void CancelInvoke()
-        {
-            foreach (Invocation call in Engine.invocations)
-                if (call.target == this)
-                    call.cancelled = true;
-        }
-
         public void CancelInvoke(string methodName)
         {
             foreach (Invocation call in Engine.invocations)
                 if (call.target == this && call.methodName == methodName)
                     call.cancelled = true;
-        }
-
-        public bool IsInvoking()
-        {
-            foreach (Invocation call in Engine.invocations)
-                if (call.target == this && !call.cancelled)
-                    return true;
-            return false;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (Invocation call in Engine.invocations)
-                if (call.target == this && !call.cancelled && call.methodName == methodName)
-                    return true;
-            return false;
         }
     }
 

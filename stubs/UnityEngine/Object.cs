@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public int GetInstanceID() { return instanceId; }
 
-        internal bool IsAlive { get { return !destroyed; } }
-
         public static implicit operator bool(Object o)
         {
             return (object)o != null && !o.destroyed;
@@ -60,21 +58,10 @@ namespace UnityEngine
             return Cloner.Instantiate(original, position, rotation, null);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, null, null, parent);
-        }
-
         public static void Destroy(Object obj, float t = 0f)
         {
             if (obj)
                 Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj)
-                Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

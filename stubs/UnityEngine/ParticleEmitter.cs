@@ -7,6 +7,5 @@ namespace UnityEngine
         public float minEmission { get; set; } = 10f;
         public float maxEmission { get; set; } = 10f;
         public float minEnergy { get; set; } = 3f;
-        public float maxEnergy { get; set; } = 3f;
     }
 }

@@ -85,18 +85,6 @@ namespace UnityEngine
             return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Save();
-        }
-
         static void Remove(string key)
         {
             Data.ints.Remove(key);

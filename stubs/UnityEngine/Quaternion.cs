@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine: Quaternion, a rotation; Euler angles in degrees, applied Z, then X, then Y.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -207,17 +206,8 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(axis, t);
         }
 
-        // Equal when they describe (nearly) the same rotation with the same sign.
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
         public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
         public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-        }
     }
 }

@@ -7,7 +7,5 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public Color color { get; set; } = Color.white;
         public float characterSize { get; set; } = 1f;
-        public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
-        public TextAlignment alignment { get; set; } = TextAlignment.Left;
     }
 }
