@@ -178,4 +178,18 @@ public class MenuTests
             System.Environment.SetEnvironmentVariable("GAME_ONLINE", null);
         }
     }
+
+    [Fact]
+    public void OnTheControllerBuildTheAxesMoveTheFocusAndSubmitClicksIt()
+    {
+        Constants.FUNBOX = true;
+        TestScene.Restart();
+        Run("wait 1");
+        Assert.Equal("GUI_ngui_playButton", UICamera.selectedObject.name);
+
+        Run("axis Vertical -1", "wait 0.1", "axis Vertical 0", "key Return down", "wait 0.1", "key Return up", "wait 1");
+
+        Assert.Contains("labels: Best | 0 | Coins | 0 | Settings | Garage | Shop | Back", Run("show"));
+        Assert.Equal("GUI_ngui_settingsButton", UICamera.selectedObject.name);
+    }
 }

@@ -39,7 +39,7 @@ public class UICamera : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Once a frame, with the Controller scheme and an active selected object: an axis pushed past
+	/// Once a frame, with the Controller scheme (which controller input selects) and an active selected object: an axis pushed past
 	/// 0.5 ("Vertical" up/down, then "Horizontal" right/left) moves the focus one step along the
 	/// selected object's UIKeyNavigation, and Return or JoystickButton0 sends "OnClick" to it.
 	/// </summary>
@@ -56,6 +56,8 @@ public class UICamera : MonoBehaviour {
 		lastHorizontal = horizontal;
 		bool submit = Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.JoystickButton0);
 
+		// Controller input switches to the controller scheme.
+		if (verticalPushed || horizontalPushed || submit) currentScheme = ControlScheme.Controller;
 		if (currentScheme != ControlScheme.Controller || selected == null || !selected.activeInHierarchy) return;
 		if (verticalPushed) Move(new Vector3(0f, vertical, 0f));
 		if (horizontalPushed) Move(new Vector3(horizontal, 0f, 0f));

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class UIKeyNavigation : MonoBehaviour {
-	/// <summary>Takes the focus when the component or its object is enabled.</summary>
+	/// <summary>Takes the focus when the component starts, or when it or its object is enabled.</summary>
 	public bool startsSelected = false;
 	public GameObject onUp;
 	public GameObject onDown;
@@ -14,6 +14,10 @@ public class UIKeyNavigation : MonoBehaviour {
 
 	void OnEnable() {
 		active.Add(this);
+		if (startsSelected) UICamera.selectedObject = gameObject;
+	}
+
+	void Start() {
 		if (startsSelected) UICamera.selectedObject = gameObject;
 	}
 
