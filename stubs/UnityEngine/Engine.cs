@@ -163,10 +163,7 @@ namespace UnityEngine
                     call.cancelled = true;
                     continue;
                 }
-                if (call.repeatRate > 0f)
-                    call.due += call.repeatRate;
-                else
-                    call.cancelled = true;
+                call.cancelled = true;
                 if (!Messages.Call(call.target, call.methodName))
                     Debug.LogError("Trying to Invoke method: " + call.target.GetType().Name + "." + call.methodName + " couldn't be called.");
             }

@@ -53,7 +53,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.invocations.Add(new Invocation(this, methodName, Time.time + time, -1f));
+            Engine.invocations.Add(new Invocation(this, methodName, Time.time + time));
         }
 
         public void CancelInvoke(string methodName)
@@ -64,21 +64,19 @@ namespace UnityEngine
         }
     }
 
-    // A pending Invoke/InvokeRepeating call.
+    // A pending Invoke call.
     internal sealed class Invocation
     {
         internal readonly MonoBehaviour target;
         internal readonly string methodName;
-        internal float due;
-        internal readonly float repeatRate;
+        internal readonly float due;
         internal bool cancelled;
 
-        internal Invocation(MonoBehaviour target, string methodName, float due, float repeatRate)
+        internal Invocation(MonoBehaviour target, string methodName, float due)
         {
             this.target = target;
             this.methodName = methodName;
             this.due = due;
-            this.repeatRate = repeatRate;
         }
     }
 
