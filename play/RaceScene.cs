@@ -16,7 +16,6 @@ public class RaceScene
     public GameObject dronePrefab;
     public GameObject opponentVehicle;
     public Light mainLight, ambient1, ambient2;
-    public GameObject mainCamera;
 
     const float elementWidth = 2.5f;
     // Flight height above an element, where the gateways and the player's start height lie.
@@ -41,7 +40,7 @@ public class RaceScene
         musicController.menuMusic = Clip("menuMusic", 120f);
         musicController.ingameMusic = Clip("ingameMusic", 120f);
 
-        scene.mainCamera = scene.BuildCamera();
+        scene.BuildCamera();
         scene.playerPrefabs = new GameObject[] { scene.VehiclePrefab("vehicle") };
         scene.dronePrefab = scene.DronePrefab();
         scene.opponentVehicle = Engine.NewPrefab("opponentVehicle");
@@ -50,7 +49,7 @@ public class RaceScene
 
     // The camera carries the level generator: resetScene puts it back at the course start, the
     // objFollow keeps it cameraDistance ahead of the player, and Update builds as it moves.
-    GameObject BuildCamera()
+    void BuildCamera()
     {
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
@@ -132,7 +131,6 @@ public class RaceScene
             lg.generator.obstacleChanceTable[d] = new levelGenerator2.Generator.chTable();
             lg.generator.obstacleChanceTable[d].table = new int[] { 100, 50, 40, 30 };
         }
-        return cam;
     }
 
     static TextAsset LevelData(string file)

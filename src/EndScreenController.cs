@@ -16,7 +16,6 @@ public class EndScreenController : MonoBehaviour {
 	public UIButton shopButton;
 
 	private bool recordShown;
-	private bool shown;
 
 	void Awake () {
 		newRecord.SetActive(recordShown);
@@ -28,7 +27,6 @@ public class EndScreenController : MonoBehaviour {
 	void OnDisable () {
 		wasNewRecord = false;
 		shopButton.gameObject.SetActive(false);
-		shown = false;
 	}
 
 	public bool wasNewRecord {
@@ -63,16 +61,13 @@ public class EndScreenController : MonoBehaviour {
 	/// true slides the screen in from above, false slides it out and hides it.
 	/// </summary>
 	public bool isEnabled {
-		get { return shown; }
 		set {
-			shown = value;
 			GUIController.isEndScreenVisible = value;
 			if (value) {
 				gameObject.SetActive(true);
 				transform.localPosition = new Vector3(0, 1080, 0);
 				TweenPosition.Begin(gameObject, Constants.GUIAnimTime, Vector3.zero).ClearOnFinished();
 			} else {
-				wasNewRecord = false;
 				TweenPosition.Begin(gameObject, Constants.GUIAnimTime, new Vector3(0, 1080, 0)).SetOnFinished(() => {
 					gameObject.SetActive(false);
 				});

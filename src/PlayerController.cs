@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// The player's vehicle. It drives along the course toward -x once the race has started, is
@@ -99,7 +100,7 @@ public class PlayerController : MonoBehaviour {
 		if (health <= 0 && !isDead) {
 			die();
 		}
-		if (isDead || crashed || !GUIController.isPlayerStartedGame) {
+		if (crashed || !GUIController.isPlayerStartedGame) {
 			return;
 		}
 		rb.velocity = Vector3.zero;
@@ -114,11 +115,11 @@ public class PlayerController : MonoBehaviour {
 				firing = true;
 			} else if (!touchSteering) {
 				touchSteering = true;
+				Vector3 touchpos = new Vector3(touch.position.x, touch.position.y, 0);
 				// The drag is measured from where the steering touch began.
 				if (touch.phase == TouchPhase.Began || !isSteering) {
-					steerOrigin = new Vector3(touch.position.x, touch.position.y, 0);
+					steerOrigin = touchpos;
 				}
-				Vector3 touchpos = new Vector3(touch.position.x, touch.position.y, 0);
 				// A drag of a tenth of the screen height steers at full rate.
 				steer = Mathf.Clamp((touchpos.y - steerOrigin.y) / (Screen.height * 0.1f), -1f, 1f);
 				throttle = 1 + Mathf.Clamp((touchpos.x - steerOrigin.x) / (Screen.height * 0.1f), -1f, 0f);
@@ -236,15 +237,17 @@ public class PlayerController : MonoBehaviour {
 	public void checkPointReached(int checkPoint) {
 		int d = ProfileManager.DifficultyLevel;
 		int finished = ProfileManager.ActualPlayerCheckpoint;
-		if (GUIController.starsEnabled > ProfileManager.PlayerCheckPoints[d][finished]) {
-			ProfileManager.PlayerCheckPoints[d][finished] = GUIController.starsEnabled;
+		List<int> checkPoints = ProfileManager.PlayerCheckPoints[d];
+		List<int> bestScores = ProfileManager.PlayerCheckpointBestScores[d];
+		if (GUIController.starsEnabled > checkPoints[finished]) {
+			checkPoints[finished] = GUIController.starsEnabled;
 		}
 		int runScore = GUIController.score + GUIController.scorebonus;
-		if (runScore > ProfileManager.PlayerCheckpointBestScores[d][finished]) {
-			ProfileManager.PlayerCheckpointBestScores[d][finished] = runScore;
+		if (runScore > bestScores[finished]) {
+			bestScores[finished] = runScore;
 		}
-		if (ProfileManager.PlayerCheckPoints[d][checkPoint] < 0) {
-			ProfileManager.PlayerCheckPoints[d][checkPoint] = 0;
+		if (checkPoints[checkPoint] < 0) {
+			checkPoints[checkPoint] = 0;
 		}
 		ProfileManager.saveCheckpoints();
 		ProfileManager.ActualPlayerCheckpoint = checkPoint;

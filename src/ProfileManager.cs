@@ -57,19 +57,13 @@ public static class ProfileManager {
 
     /// <summary>
     /// Saves PlayerCheckPoints and PlayerCheckpointBestScores. Writers that change an entry by
-    /// index call it afterwards; every setter calls it too.
+    /// index call it afterwards.
     /// </summary>
     public static void saveCheckpoints() {
         ensureLoaded();
         for (int d = 0; d < difficultyCount; d++) {
-            string cp = string.Join(",", checkPoints[d]);
-            if (cp != PlayerPrefs.GetString("checkpoints" + d)) {
-                PlayerPrefs.SetString("checkpoints" + d, cp);
-            }
-            string bs = string.Join(",", bestScores[d]);
-            if (bs != PlayerPrefs.GetString("bestscores" + d)) {
-                PlayerPrefs.SetString("bestscores" + d, bs);
-            }
+            saveList("checkpoints" + d, checkPoints[d]);
+            saveList("bestscores" + d, bestScores[d]);
         }
         PlayerPrefs.Save();
     }
@@ -240,13 +234,13 @@ public static class ProfileManager {
     private static void setInt(string key, int value) {
         ensureLoaded();
         PlayerPrefs.SetInt(key, value);
-        saveCheckpoints();
+        PlayerPrefs.Save();
     }
 
     private static void setFloat(string key, float value) {
         ensureLoaded();
         PlayerPrefs.SetFloat(key, value);
-        saveCheckpoints();
+        PlayerPrefs.Save();
     }
 
     /// <summary>
@@ -260,25 +254,32 @@ public static class ProfileManager {
         bool changed = false;
         for (int d = 0; d < difficultyCount && d < counts.Length; d++) {
             int count = Mathf.Max(counts[d], 0);
-            while (checkPoints[d].Count < count) {
-                checkPoints[d].Add(checkPoints[d].Count == 0 ? 0 : -1);
-                changed = true;
-            }
-            if (checkPoints[d].Count > count) {
-                checkPoints[d].RemoveRange(count, checkPoints[d].Count - count);
-                changed = true;
-            }
-            while (bestScores[d].Count < count) {
-                bestScores[d].Add(0);
-                changed = true;
-            }
-            if (bestScores[d].Count > count) {
-                bestScores[d].RemoveRange(count, bestScores[d].Count - count);
-                changed = true;
-            }
+            changed |= fitList(checkPoints[d], count, -1);
+            changed |= fitList(bestScores[d], count, 0);
         }
         if (changed) {
             saveCheckpoints();
+        }
+    }
+
+    // Pads the list to count entries (the first 0, the rest added) or cuts it; true if it changed.
+    private static bool fitList(List<int> list, int count, int added) {
+        if (list.Count == count) {
+            return false;
+        }
+        while (list.Count < count) {
+            list.Add(list.Count == 0 ? 0 : added);
+        }
+        if (list.Count > count) {
+            list.RemoveRange(count, list.Count - count);
+        }
+        return true;
+    }
+
+    private static void saveList(string key, List<int> list) {
+        string text = string.Join(",", list);
+        if (text != PlayerPrefs.GetString(key)) {
+            PlayerPrefs.SetString(key, text);
         }
     }
 

@@ -13,8 +13,6 @@ public class EventDelegate {
 
 	[System.NonSerialized] private Callback callback;
 
-	public EventDelegate() { }
-
 	public EventDelegate(Callback call) {
 		callback = call;
 		// A named method of a behaviour is also kept by name, so that it can be compared and copied.
@@ -29,22 +27,21 @@ public class EventDelegate {
 		this.methodName = methodName;
 	}
 
-	/// <summary>Runs the callback, or the target's method of that name (public or private). False when there is nothing to run.</summary>
-	public bool Execute() {
+	/// <summary>Runs the callback, or the target's method of that name (public or private).</summary>
+	public void Execute() {
 		if (callback != null) {
 			callback();
-			return true;
+			return;
 		}
-		if (target == null || string.IsNullOrEmpty(methodName)) return false;
+		if (target == null || string.IsNullOrEmpty(methodName)) return;
 		for (System.Type type = target.GetType(); type != null; type = type.BaseType) {
 			MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
 			if (method != null) {
 				method.Invoke(target, null);
-				return true;
+				return;
 			}
 		}
 		Debug.LogError("EventDelegate: no method " + methodName + " on " + target.GetType().Name);
-		return false;
 	}
 
 	/// <summary>Runs each delegate in order. The list may be changed by the delegates while it runs.</summary>

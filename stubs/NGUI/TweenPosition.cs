@@ -9,8 +9,7 @@ public class TweenPosition : UITweener {
 		get { return transform.localPosition; }
 		set {
 			transform.localPosition = value;
-			UIPanel panel = UIPanel.Find(transform);
-			if (panel != null) panel.SetDirty();
+			UIPanel.SetDirty(transform);
 		}
 	}
 
@@ -18,12 +17,11 @@ public class TweenPosition : UITweener {
 		value = Vector3.Lerp(from, to, t);
 	}
 
-	/// <summary>Moves go from where it is to pos over duration seconds of unscaled time (0 = at once).</summary>
+	/// <summary>Moves go from where it is to pos over duration seconds of unscaled time.</summary>
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) {
 		TweenPosition tween = Begin<TweenPosition>(go, duration);
 		tween.from = tween.value;
 		tween.to = pos;
-		if (duration <= 0f) tween.Sample(1f);
 		return tween;
 	}
 }

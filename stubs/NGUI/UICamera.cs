@@ -25,17 +25,13 @@ public class UICamera : MonoBehaviour {
 			return selected != null ? selected : null;
 		}
 		set {
-			GameObject old = selected != null ? selected : null;
+			GameObject old = selected;
 			if (old == value) return;
 			selected = value;
 			// The focus highlight changes, so the panels of both objects redraw.
-			if (old != null) MarkPanel(old);
-			if (value != null) MarkPanel(value);
+			if (old != null) UIPanel.SetDirty(old.transform);
+			if (value != null) UIPanel.SetDirty(value.transform);
 		}
-	}
-
-	void Update() {
-		ProcessInput();
 	}
 
 	/// <summary>
@@ -43,7 +39,7 @@ public class UICamera : MonoBehaviour {
 	/// 0.5 ("Vertical" up/down, then "Horizontal" right/left) moves the focus one step along the
 	/// selected object's UIKeyNavigation, and Return or JoystickButton0 sends "OnClick" to it.
 	/// </summary>
-	public static void ProcessInput() {
+	private static void ProcessInput() {
 		if (processedFrame == Time.frameCount) return;
 		// A smaller frame count means a fresh engine: no axis is held from before.
 		if (Time.frameCount < processedFrame) lastVertical = lastHorizontal = 0;
@@ -61,7 +57,7 @@ public class UICamera : MonoBehaviour {
 		if (currentScheme != ControlScheme.Controller || selected == null || !selected.activeInHierarchy) return;
 		if (verticalPushed) Move(new Vector3(0f, vertical, 0f));
 		if (horizontalPushed) Move(new Vector3(horizontal, 0f, 0f));
-		if (submit && selected != null && selected.activeInHierarchy) {
+		if (submit) {
 			selected.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
@@ -76,10 +72,5 @@ public class UICamera : MonoBehaviour {
 		if (nav == null || !nav.enabled) return;
 		GameObject next = nav.GetNeighbour(direction);
 		if (next != null) selectedObject = next;
-	}
-
-	private static void MarkPanel(GameObject go) {
-		UIPanel panel = UIPanel.Find(go.transform);
-		if (panel != null) panel.SetDirty();
 	}
 }

@@ -18,7 +18,6 @@ public class UIGrid : MonoBehaviour {
 			child.localPosition = new Vector3(column * cellWidth, -row * cellHeight, child.localPosition.z);
 			index++;
 		}
-		UIPanel panel = UIPanel.Find(transform);
-		if (panel != null) panel.SetDirty();
+		UIPanel.SetDirty(transform);
 	}
 }

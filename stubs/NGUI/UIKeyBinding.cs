@@ -1,12 +1,5 @@
-// Stand-in for NGUI's UIKeyBinding: a key that clicks this object's button.
+// Stand-in for NGUI's UIKeyBinding: the scripts only switch one on and off; no scene binds a key.
 using UnityEngine;
 
 public class UIKeyBinding : MonoBehaviour {
-	public KeyCode keyCode = KeyCode.None;
-
-	void Update() {
-		if (keyCode != KeyCode.None && Input.GetKeyDown(keyCode)) {
-			gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-		}
-	}
 }

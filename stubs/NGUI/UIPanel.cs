@@ -9,7 +9,6 @@ public class UIPanel : MonoBehaviour {
 	/// <summary>Size of the clip area; 0 means no clipping.</summary>
 	public float width;
 	public float height;
-	public float alpha = 1f;
 
 	[SerializeField] private Vector2 panelClipOffset;
 	[System.NonSerialized] private bool geometryChanged = true;
@@ -26,17 +25,15 @@ public class UIPanel : MonoBehaviour {
 		return Mathf.Abs(local.x - panelClipOffset.x) <= width / 2f && Mathf.Abs(local.y - panelClipOffset.y) <= height / 2f;
 	}
 
-	internal void SetDirty() {
-		geometryChanged = true;
-	}
-
-	/// <summary>The panel on t or on its nearest parent, or null.</summary>
-	internal static UIPanel Find(Transform t) {
+	/// <summary>Marks the panel on t or on its nearest parent (if any) as changed.</summary>
+	internal static void SetDirty(Transform t) {
 		for (; t != null; t = t.parent) {
 			UIPanel panel = t.GetComponent<UIPanel>();
-			if (panel != null) return panel;
+			if (panel != null) {
+				panel.geometryChanged = true;
+				return;
+			}
 		}
-		return null;
 	}
 
 	void OnEnable() {

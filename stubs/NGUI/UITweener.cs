@@ -68,8 +68,7 @@ public abstract class UITweener : MonoBehaviour {
 		if (tween == null) tween = go.AddComponent<T>();
 		tween.duration = duration;
 		tween.factor = 0f;
-		tween.direction = 1;
-		tween.enabled = true;
+		tween.PlayForward();
 		return tween;
 	}
 }

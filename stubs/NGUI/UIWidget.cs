@@ -34,7 +34,6 @@ public class UIWidget : MonoBehaviour {
 
 	/// <summary>Tells the panel that holds this widget that its geometry changed.</summary>
 	protected void MarkChanged() {
-		UIPanel panel = UIPanel.Find(transform);
-		if (panel != null) panel.SetDirty();
+		UIPanel.SetDirty(transform);
 	}
 }

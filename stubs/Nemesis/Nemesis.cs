@@ -148,13 +148,11 @@ public static class Nemesis {
 	}
 
 	public class PlayerData {
-		public int id;
 		public string nick;
 		// 1 won, 2 draw, 0 lost.
 		public int isWon;
 
-		public PlayerData(int id, string nick) {
-			this.id = id;
+		public PlayerData(string nick) {
 			this.nick = nick;
 		}
 	}
@@ -162,7 +160,7 @@ public static class Nemesis {
 	public static class Data {
 		public enum NemesisGameMode { NONE, SINGLEPLAYER, PRACTICE, MULTIPLAYER }
 
-		static readonly PlayerData[] players = { new PlayerData(LocalUserID, "Player"), new PlayerData(OpponentUserID, "Opponent") };
+		static readonly PlayerData[] players = { new PlayerData("Player"), new PlayerData("Opponent") };
 
 		public static NemesisGameMode GameMode { get; internal set; }
 		public static float GameTime { get; internal set; }
