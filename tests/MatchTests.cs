@@ -1,18 +1,11 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 // The platform's jobs: the multiplayer match on the start's scene, and the platform SDK sample.
 public class MatchTests
 {
-    static string Run(params string[] lines)
-    {
-        string output = "";
-        foreach (string line in lines)
-            output += Commands.Run(line);
-        return output;
-    }
-
     // A 10 s match where the player crashes 2 s in: the end screen after the opponent scored that
     // much (-1: as much as the player).
     static string CrashedMatch(int opponentScore)
@@ -83,9 +76,7 @@ public class MatchTests
 
         // Leaving the bounds rebuilds the level and puts the player back.
         GameObject block = GameObject.FindGameObjectsWithTag("GameController")[0];
-        for (int frame = 0; frame < 600 && block != null; frame++)
-            Engine.Frame();
-        Assert.True(block == null);
+        Assert.True(RunUntil(() => block == null, 10));
         Assert.Equal(2 * 100, GameObject.FindGameObjectsWithTag("GameController").Length);
         Assert.Equal(new Vector3(5, 5, 0), player.position);
         // The score went to the platform.

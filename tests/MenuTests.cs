@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 // The menu jobs, played through the start's commands on the scene the program builds.
 public class MenuTests
@@ -7,14 +8,6 @@ public class MenuTests
     public MenuTests()
     {
         TestScene.Start();
-    }
-
-    static string Run(params string[] lines)
-    {
-        string output = "";
-        foreach (string line in lines)
-            output += Commands.Run(line);
-        return output;
     }
 
     [Fact]
@@ -125,8 +118,8 @@ public class MenuTests
     [Fact]
     public void PauseStopsTheRaceResumeGoesOnQuitGoesBackToTheMenu()
     {
-        Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1", "click GUI_ChpointButton 1", "wait 1", "axis Horizontal 1", "wait 1");
-        Transform player = Object.FindObjectOfType<PlayerController>().transform;
+        Transform player = Race().transform;
+        Run("axis Horizontal 1", "wait 1");
 
         Run("click HUD_pauseButton", "wait 1");
         float x = player.position.x;

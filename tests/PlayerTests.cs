@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 // The race (issue 7), its end screen and the checkpoint grid (issue 8), played through the start's commands.
 public class PlayerTests
@@ -8,30 +9,6 @@ public class PlayerTests
     public PlayerTests()
     {
         TestScene.Start();
-    }
-
-    public static string Run(params string[] lines)
-    {
-        string output = "";
-        foreach (string line in lines)
-            output += Commands.Run(line);
-        return output;
-    }
-
-    // The easy course from its first checkpoint, as the menus start it; the vehicle waits for the start.
-    public static PlayerController Race()
-    {
-        Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1", "click GUI_ChpointButton", "wait 1");
-        return UnityEngine.Object.FindObjectOfType<PlayerController>();
-    }
-
-    // The course's first coin, moved onto the vehicle.
-    public static GameObject TakeCoin(PlayerController pc)
-    {
-        GameObject coin = GameObject.FindGameObjectWithTag("coin");
-        coin.transform.position = pc.transform.position;
-        Run("wait 0.05");
-        return coin;
     }
 
     [Fact]
@@ -104,27 +81,27 @@ public class EndScreenTests
     public void ContinueRestartsInPlaceAndMenuGoesBackToTheMenu()
     {
         ProfileManager.Score = 1;
-        PlayerController first = PlayerTests.Race();
+        PlayerController first = Race();
         Vector3 start = first.transform.position;
-        PlayerTests.Run("axis Horizontal 1", "wait 1", "axis Horizontal 0");
+        Run("axis Horizontal 1", "wait 1", "axis Horizontal 0");
         first.health = 0;
-        Assert.Contains("New record! | Continue", PlayerTests.Run("wait 1", "show"));
-        PlayerTests.Run("click endScreen_continueButton", "wait 1");
+        Assert.Contains("New record! | Continue", Run("wait 1", "show"));
+        Run("click endScreen_continueButton", "wait 1");
 
         PlayerController second = UnityEngine.Object.FindObjectOfType<PlayerController>();
         Assert.True(first == null && second.health == 100);
         Assert.Equal(start, second.transform.position);
         Assert.Equal(0, GUIController.score);
-        string shown = PlayerTests.Run("show");
+        string shown = Run("show");
         Assert.Contains("Tap the screen or press right to start", shown);
         Assert.DoesNotContain("Game over", shown);
 
         second.health = 0;
-        Assert.Contains("Coins | 0 | Continue", PlayerTests.Run("wait 1", "show"));
-        PlayerTests.Run("click endScreen_restartButton", "wait 2");
+        Assert.Contains("Coins | 0 | Continue", Run("wait 1", "show"));
+        Run("click endScreen_restartButton", "wait 2");
         Assert.False(GUIController.isGamestarted);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PlayerController>());
-        Assert.Contains("buttons: GUI_ngui_easyButton", PlayerTests.Run("show"));
+        Assert.Contains("buttons: GUI_ngui_easyButton", Run("show"));
     }
 
     [Fact]
@@ -132,9 +109,9 @@ public class EndScreenTests
     {
         Environment.SetEnvironmentVariable("GAME_ONLINE", "1");
         try {
-            PlayerTests.Race().health = 0;
-            Assert.Contains("endScreen_shopButton", PlayerTests.Run("wait 1", "show"));
-            PlayerTests.Run("click endScreen_shopButton", "wait 1");
+            Race().health = 0;
+            Assert.Contains("endScreen_shopButton", Run("wait 1", "show"));
+            Run("click endScreen_shopButton", "wait 1");
             Assert.Equal(2, Application.loadedLevel);
             Assert.False(GUIController.isGamestarted);
         } finally {
@@ -146,21 +123,21 @@ public class EndScreenTests
     public void BuyingACheckpointTakesItsPriceCancelChangesNothingAnOpenOneStartsThere()
     {
         ProfileManager.Coins = 150;
-        PlayerTests.Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1");
-        Assert.Contains("2 | Price: 100 | 3 | Price: 200", PlayerTests.Run("show"));
-        Assert.Contains("popup: Unlock checkpoint 2 for 100 coins?", PlayerTests.Run("click GUI_ChpointButton 2", "wait 1", "show"));
+        Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1");
+        Assert.Contains("2 | Price: 100 | 3 | Price: 200", Run("show"));
+        Assert.Contains("popup: Unlock checkpoint 2 for 100 coins?", Run("click GUI_ChpointButton 2", "wait 1", "show"));
 
-        PlayerTests.Run("click generalPopupWindow_cancelButton", "wait 1");
-        Assert.DoesNotContain("popup:", PlayerTests.Run("show"));
+        Run("click generalPopupWindow_cancelButton", "wait 1");
+        Assert.DoesNotContain("popup:", Run("show"));
         Assert.Equal(150, ProfileManager.Coins);
         Assert.Equal(-1, ProfileManager.PlayerCheckPoints[0][1]);
 
-        PlayerTests.Run("click GUI_ChpointButton 2", "wait 1", "click generalPopupWindow_okButton", "wait 1");
+        Run("click GUI_ChpointButton 2", "wait 1", "click generalPopupWindow_okButton", "wait 1");
         Assert.Equal(50, ProfileManager.Coins);
         Assert.Equal(0, ProfileManager.PlayerCheckPoints[0][1]);
-        Assert.Contains("2 | Best: 0 | 3 | Price: 200", PlayerTests.Run("show"));
+        Assert.Contains("2 | Best: 0 | 3 | Price: 200", Run("show"));
 
-        PlayerTests.Run("click GUI_ChpointButton 2", "wait 1");
+        Run("click GUI_ChpointButton 2", "wait 1");
         Assert.True(GUIController.isGamestarted);
         Assert.Equal(1, ProfileManager.ActualPlayerCheckpoint);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<TextMesh>(), t => t.text == "CHECKPOINT 2");

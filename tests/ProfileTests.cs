@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 // The saved profile: what one run keeps, the next run of the program starts with.
 public class ProfileTests
@@ -36,7 +37,7 @@ public class ProfileTests
         ProfileManager.GFXShadow = true;
 
         TestScene.Restart(newProcess: true);
-        string shown = Commands.Run("wait 1") + Commands.Run("show");
+        string shown = Run("wait 1", "show");
 
         Assert.Contains("Best | 4000", shown);
         Assert.Contains("Coins | 250", shown);

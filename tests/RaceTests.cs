@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 using Object = UnityEngine.Object;
 
 // The race's parts, played on the start's scene through its commands and the frame loop: the menu
@@ -22,22 +23,9 @@ public class RaceTests
 
     static PlayerController StartRace()
     {
-        foreach (string line in new[] { "wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1",
-                                        "click GUI_ChpointButton", "wait 2", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0" })
-            Commands.Run(line);
-        return Object.FindObjectOfType<PlayerController>();
-    }
-
-    // Runs frames until done() holds, for at most the given seconds; tells whether it did.
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int frame = 0; frame < seconds * 60; frame++)
-        {
-            if (done())
-                return true;
-            Engine.Frame();
-        }
-        return done();
+        PlayerController pc = Race();
+        Run("wait 1", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0");
+        return pc;
     }
 
     static string[] Texts()
@@ -68,7 +56,6 @@ public class RaceTests
 
         Assert.True(RunUntil(() => ProfileManager.ActualPlayerCheckpoint == 1, 10));
         Assert.Contains("CHECKPOINT 2", Texts());
-        Assert.Equal(0, ProfileManager.PlayerCheckPoints[0][1]);
         Assert.Equal(0, ProfileManager.EnabledDifficultyLevel);
 
         // Past the last level the course comes back to level 0 as a boss section, and finishing

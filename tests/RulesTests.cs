@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 using Object = UnityEngine.Object;
 
 // The rules the race rests on (issue 6), through the scripts that use them.
@@ -16,18 +17,18 @@ public class RulesTests
     public void CoinSoundPlaysAtTheSoundVolumeOnlyWhileSoundIsOn()
     {
         TestScene.Start();
-        PlayerController pc = PlayerTests.Race();
+        PlayerController pc = Race();
         ProfileManager.PlayerSoundVolume = 0.5f;
 
-        PlayerTests.TakeCoin(pc);
+        TakeCoin(pc);
         AudioSource sound = Assert.Single(CoinSounds());
         Assert.True(sound.isPlaying && sound.CompareTag("tempAudio"));
         Assert.Equal(0.15f, sound.volume, 3);
-        PlayerTests.Run("wait 0.5");
+        Run("wait 0.5");
         Assert.Empty(CoinSounds());
 
         ProfileManager.PlayerSound = 0;
-        PlayerTests.TakeCoin(pc);
+        TakeCoin(pc);
         Assert.Equal(2, GUIController.coin);
         Assert.Empty(CoinSounds());
     }
@@ -58,7 +59,7 @@ public class RulesTests
     public void EachCoinArcRunsToTheNextGateway()
     {
         TestScene.Start();
-        PlayerTests.Race();
+        Race();
         levelGenerator2 lg = Object.FindObjectOfType<levelGenerator2>();
         coinController[] coins = Object.FindObjectsOfType<coinController>();
         int n = lg.coinNum[0];

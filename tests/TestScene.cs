@@ -30,14 +30,8 @@ public static class TestScene
         FreshStatics();
         Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
         Environment.SetEnvironmentVariable("NEMESIS_MODE", mode);
-        Engine.Reset();
-        PlayerPrefs.Reload();
-        Nemesis.Reset();
         Scene.Register(sample);
-        OnePF.OpenIAB.Reset();
-        Application.LoadLevel(0);
-        Engine.Frame();
-        Nemesis.Launch();
+        Load();
     }
 
     // The scene again over the same saved profile; newProcess: as a new run of the program.
@@ -45,12 +39,57 @@ public static class TestScene
     {
         if (newProcess)
             FreshStatics();
+        Load();
+    }
+
+    // A fresh engine loads the first scene, runs its first frame and the platform launches. A fixed
+    // seed lays the same course every run, so what a test meets does not change between runs.
+    static void Load()
+    {
         Engine.Reset();
+        UnityEngine.Random.seed = 2;
         PlayerPrefs.Reload();
         Nemesis.Reset();
         OnePF.OpenIAB.Reset();
         Application.LoadLevel(0);
         Engine.Frame();
         Nemesis.Launch();
+    }
+
+    // The start's commands, one a line; what they print.
+    public static string Run(params string[] lines)
+    {
+        string output = "";
+        foreach (string line in lines)
+            output += Commands.Run(line);
+        return output;
+    }
+
+    // The easy course from its first checkpoint, as the menus start it; the vehicle waits for the start.
+    public static PlayerController Race()
+    {
+        Run("wait 1", "click GUI_ngui_playButton", "wait 1", "click GUI_ngui_easyButton", "wait 1", "click GUI_ChpointButton", "wait 1");
+        return UnityEngine.Object.FindObjectOfType<PlayerController>();
+    }
+
+    // The course's first coin, moved onto the vehicle.
+    public static GameObject TakeCoin(PlayerController pc)
+    {
+        GameObject coin = GameObject.FindGameObjectWithTag("coin");
+        coin.transform.position = pc.transform.position;
+        Run("wait 0.05");
+        return coin;
+    }
+
+    // Runs frames until done() holds, for at most the given seconds; tells whether it did.
+    public static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int frame = 0; frame < seconds * 60; frame++)
+        {
+            if (done())
+                return true;
+            Engine.Frame();
+        }
+        return done();
     }
 }
