@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<(Type, bool), FieldInfo[]> plans = new Dictionary<(Type, bool), FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+        internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!original)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -26,13 +26,8 @@ namespace UnityEngine
             GameObject clone = CloneTree(source.transform, map, originals);
             clone.name = source.name + "(Clone)";
             Transform t = clone.transform;
-            if ((object)parent != null)
-                t.AttachRaw(parent);
-            else
-            {
-                t.localPosition = position ?? source.transform.position;
-                t.localRotation = rotation ?? source.transform.rotation;
-            }
+            t.localPosition = position ?? source.transform.position;
+            t.localRotation = rotation ?? source.transform.rotation;
             foreach (Component from in originals)
             {
                 Component to = (Component)map[from];

@@ -83,15 +83,15 @@ namespace UnityEngine
                 Input.BeginFrame();
                 RunStarts();
                 fixedAccumulator += Time.deltaTime;
+                float frameDelta = Time.deltaTime;
                 while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
-                    float frameDelta = Time.deltaTime;
                     Time.deltaTime = Time.fixedDeltaTime;
                     CallEach(2);
                     Physics.Step(Time.fixedDeltaTime);
-                    Time.deltaTime = frameDelta;
                 }
+                Time.deltaTime = frameDelta;
                 CallEach(1);
                 RunInvokes();
                 RunCoroutines(false);
@@ -154,17 +154,15 @@ namespace UnityEngine
         {
             if (invocations.Count == 0)
                 return;
-            foreach (Invocation call in invocations.ToArray())
+            // Invokes made by the calls are appended and wait for the next frame.
+            int count = invocations.Count;
+            for (int i = 0; i < count; i++)
             {
+                Invocation call = invocations[i];
                 if (call.cancelled || Time.time < call.due)
                     continue;
-                if (call.target.destroyed)
-                {
-                    call.cancelled = true;
-                    continue;
-                }
                 call.cancelled = true;
-                if (!Messages.Call(call.target, call.methodName))
+                if (!call.target.destroyed && !Messages.Call(call.target, call.methodName))
                     Debug.LogError("Trying to Invoke method: " + call.target.GetType().Name + "." + call.methodName + " couldn't be called.");
             }
             invocations.RemoveAll(call => call.cancelled);
@@ -174,9 +172,14 @@ namespace UnityEngine
         {
             if (coroutines.Count == 0)
                 return;
-            foreach (Coroutine co in coroutines.ToArray())
+            // Coroutines started by the steps are appended past count: they have run their first step already.
+            int count = coroutines.Count;
+            for (int i = 0; i < count; i++)
+            {
+                Coroutine co = coroutines[i];
                 if (co.Ready(endOfFrame) && !co.owner.destroyed)
                     co.Step();
+            }
             coroutines.RemoveAll(co => co.done || co.owner.destroyed);
         }
 
@@ -285,21 +288,14 @@ namespace UnityEngine
 
         static void ProcessDestroys()
         {
-            bool found = true;
-            while (found)
-            {
-                List<Object> due = new List<Object>();
-                for (int i = 0; i < destroyQueue.Count; i++)
-                    if (destroyQueue[i].Value <= Time.time)
-                    {
-                        due.Add(destroyQueue[i].Key);
-                        destroyQueue.RemoveAt(i--);
-                    }
-                found = due.Count > 0;
-                foreach (Object obj in due)
-                    if (!obj.destroyed)
-                        DestroyNow(obj);
-            }
+            // What OnDestroy destroys in turn is appended and taken in the same pass.
+            for (int i = 0; i < destroyQueue.Count; i++)
+                if (destroyQueue[i].Value <= Time.time)
+                {
+                    Object obj = destroyQueue[i].Key;
+                    destroyQueue.RemoveAt(i--);
+                    DestroyNow(obj);
+                }
             if (anyDestroyed)
             {
                 anyDestroyed = false;

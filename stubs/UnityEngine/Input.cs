@@ -35,9 +35,7 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -46,12 +44,12 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressedSinceFrame = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> releasedSinceFrame = new HashSet<KeyCode>();
-        static HashSet<KeyCode> downThisFrame = new HashSet<KeyCode>();
-        static HashSet<KeyCode> upThisFrame = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> downThisFrame = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> upThisFrame = new HashSet<KeyCode>();
         static Vector3 mouse;
         static bool touching, touchBeganPending, touchReleasePending;
         static Vector2 touchPosition, lastTouchPosition;
-        static Touch[] currentTouches = new Touch[0];
+        static Touch[] currentTouches = System.Array.Empty<Touch>();
 
         public static bool multiTouchEnabled { get; set; } = true;
 
@@ -123,20 +121,20 @@ namespace UnityEngine
         // Called by Engine.Frame at the start of each frame: edges seen since the last frame become this frame's.
         internal static void BeginFrame()
         {
-            downThisFrame = new HashSet<KeyCode>(pressedSinceFrame);
-            upThisFrame = new HashSet<KeyCode>(releasedSinceFrame);
+            downThisFrame.Clear();
+            downThisFrame.UnionWith(pressedSinceFrame);
+            upThisFrame.Clear();
+            upThisFrame.UnionWith(releasedSinceFrame);
             pressedSinceFrame.Clear();
             releasedSinceFrame.Clear();
 
             if (!touching)
             {
-                currentTouches = new Touch[0];
+                currentTouches = System.Array.Empty<Touch>();
                 return;
             }
             Touch touch = new Touch();
             touch.position = touchPosition;
-            touch.deltaPosition = touchPosition - lastTouchPosition;
-            touch.tapCount = 1;
             if (touchBeganPending)
             {
                 touch.phase = TouchPhase.Began;
@@ -164,7 +162,7 @@ namespace UnityEngine
             upThisFrame.Clear();
             mouse = Vector3.zero;
             touching = touchBeganPending = touchReleasePending = false;
-            currentTouches = new Touch[0];
+            currentTouches = System.Array.Empty<Touch>();
             multiTouchEnabled = true;
         }
     }

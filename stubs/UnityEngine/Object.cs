@@ -50,12 +50,12 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Instantiate(original, null, null, null);
+            return Cloner.Instantiate(original, null, null);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Instantiate(original, position, rotation, null);
+            return Cloner.Instantiate(original, position, rotation);
         }
 
         public static void Destroy(Object obj, float t = 0f)

@@ -21,6 +21,9 @@ namespace UnityEngine
 
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+        // The shapes of one step, by whether a rigidbody carries them (kept to spare the per-step lists).
+        static readonly List<Shape> moving = new List<Shape>();
+        static readonly List<Shape> still = new List<Shape>();
         static readonly HashSet<long> ignored = new HashSet<long>();
         static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
 
@@ -57,12 +60,12 @@ namespace UnityEngine
         // One fixed step: move the bodies, then compare this step's overlapping pairs with the last step's.
         internal static void Step(float dt)
         {
-            foreach (Rigidbody body in bodies.ToArray())
+            foreach (Rigidbody body in bodies)
                 if (!body.destroyed && body.owner.activeInHierarchy)
                     body.Integrate(dt);
 
-            List<Shape> moving = new List<Shape>();
-            List<Shape> still = new List<Shape>();
+            moving.Clear();
+            still.Clear();
             foreach (Collider c in colliders)
             {
                 if (!Usable(c))
@@ -100,16 +103,17 @@ namespace UnityEngine
             contacts = current;
             foreach (KeyValuePair<long, Contact> pair in current)
             {
-                bool stay = previous.ContainsKey(pair.Key);
-                if (!stay)
-                    pair.Value.trigger = pair.Value.a.isTrigger || pair.Value.b.isTrigger;
+                Contact before;
+                bool stay = previous.TryGetValue(pair.Key, out before);
+                pair.Value.trigger = stay ? before.trigger : pair.Value.a.isTrigger || pair.Value.b.isTrigger;
+                if (stay)
+                    Report(pair.Value, "OnTriggerStay", "OnCollisionStay");
                 else
-                    pair.Value.trigger = previous[pair.Key].trigger;
-                Report(pair.Value, stay ? "Stay" : "Enter");
+                    Report(pair.Value, "OnTriggerEnter", "OnCollisionEnter");
             }
             foreach (KeyValuePair<long, Contact> pair in previous)
                 if (!current.ContainsKey(pair.Key))
-                    Report(pair.Value, "Exit");
+                    Report(pair.Value, "OnTriggerExit", "OnCollisionExit");
         }
 
         static void Test(Shape first, Shape second, Dictionary<long, Contact> current)
@@ -127,17 +131,17 @@ namespace UnityEngine
             current[key] = new Contact { a = ordered ? a : b, b = ordered ? b : a, point = (low + high) * 0.5f };
         }
 
-        static void Report(Contact contact, string phase)
+        static void Report(Contact contact, string triggerMessage, string collisionMessage)
         {
             if (contact.trigger)
             {
-                Deliver(contact.a, "OnTrigger" + phase, contact.b);
-                Deliver(contact.b, "OnTrigger" + phase, contact.a);
+                Deliver(contact.a, triggerMessage, contact.b);
+                Deliver(contact.b, triggerMessage, contact.a);
             }
             else
             {
-                Deliver(contact.a, "OnCollision" + phase, MakeCollision(contact, contact.b));
-                Deliver(contact.b, "OnCollision" + phase, MakeCollision(contact, contact.a));
+                Deliver(contact.a, collisionMessage, MakeCollision(contact, contact.b));
+                Deliver(contact.b, collisionMessage, MakeCollision(contact, contact.a));
             }
         }
 

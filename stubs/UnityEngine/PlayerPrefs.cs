@@ -15,6 +15,7 @@ namespace UnityEngine
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
+        static readonly JsonSerializerOptions indented = new JsonSerializerOptions { WriteIndented = true };
         static Store store;
 
         static string FilePath
@@ -96,7 +97,7 @@ namespace UnityEngine
         {
             string path = FilePath;
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(path, JsonSerializer.Serialize(Data, indented));
         }
 
         // Host API: forgets what is in memory; the next use reads the file again (as a new run would).

@@ -178,19 +178,21 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
         {
-            Quaternion turn = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self)
-                localRotationValue = localRotationValue * turn;
-            else
-                rotation = turn * rotation;
+            Rotate(Quaternion.Euler(eulerAngles), relativeTo);
         }
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
+            Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
+        }
+
+        // Self: the turn is about the object's own axes; World: about the world's.
+        void Rotate(Quaternion turn, Space relativeTo)
+        {
             if (relativeTo == Space.Self)
-                rotation = rotation * Quaternion.AngleAxis(angle, axis);
+                localRotationValue = localRotationValue * turn;
             else
-                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+                rotation = turn * rotation;
         }
 
         public void LookAt(Vector3 worldPosition)
