@@ -11,9 +11,8 @@ public static class Program
         Scene.Register(sample);
         Application.LoadLevel(0);
         // The platform's launch reaches the game once its scene runs: GUIController subscribes to
-        // the platform's events in Start, on the first frame. (The sample reads the mode in Start.)
-        if (!sample)
-            Engine.Frame();
+        // the platform's events in Start, on the first frame.
+        Engine.Frame();
         Nemesis.Launch();
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
