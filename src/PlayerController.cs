@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The player's vehicle. It drives along the course toward -x once the race has started, is
-/// steered up and down by a touch drag or the Vertical axis (dragged or pushed back, it brakes),
+/// steered up and down by a touch drag or the Vertical axis (dragged or pushed back, it brakes;
+/// forward, it goes past maxSpeed),
 /// fires pooled bullets (ObjectPooler on this object) from the fire button or the Space key, and
 /// reports damage, death and checkpoints.
 /// </summary>
@@ -106,8 +107,9 @@ public class PlayerController : MonoBehaviour {
 		rb.velocity = Vector3.zero;
 
 		float steer = Input.GetAxis("Vertical");
-		// Back input (left, the way the course came from) brakes, so the vehicle can hold off the boss.
-		float throttle = 1 + Mathf.Clamp(Input.GetAxis("Horizontal"), -1f, 0f);
+		// Back input (left, the way the course came from) brakes, so the vehicle can hold off the boss;
+		// forward input pushes it up to twice maxSpeed, fast enough to keep a level's third star.
+		float throttle = 1 + Mathf.Clamp(Input.GetAxis("Horizontal"), -1f, 1f);
 		bool firing = Input.GetKey(KeyCode.Space);
 		bool touchSteering = false;
 		foreach (Touch touch in Input.touches) {
@@ -122,7 +124,7 @@ public class PlayerController : MonoBehaviour {
 				}
 				// A drag of a tenth of the screen height steers at full rate.
 				steer = Mathf.Clamp((touchpos.y - steerOrigin.y) / (Screen.height * 0.1f), -1f, 1f);
-				throttle = 1 + Mathf.Clamp((touchpos.x - steerOrigin.x) / (Screen.height * 0.1f), -1f, 0f);
+				throttle = 1 + Mathf.Clamp((touchpos.x - steerOrigin.x) / (Screen.height * 0.1f), -1f, 1f);
 				guicontroller.placeJoystick(touchpos, steerOrigin);
 				if (touch.phase == TouchPhase.Ended) {
 					touchSteering = false;
@@ -134,7 +136,8 @@ public class PlayerController : MonoBehaviour {
 			guicontroller.placeJoystick(steerOrigin, steerOrigin);
 		}
 		isSteering = touchSteering;
-		speed = Mathf.MoveTowards(speed, maxSpeed * throttle, acceleration * Time.deltaTime);
+		// The push also speeds up the acceleration, so a level begun from a standstill keeps its stars.
+		speed = Mathf.MoveTowards(speed, maxSpeed * throttle, acceleration * Mathf.Max(1f, throttle) * Time.deltaTime);
 
 		transform.position += new Vector3(-speed * Time.deltaTime, steer * steerSpeed * Time.deltaTime, 0);
 

@@ -68,6 +68,20 @@ public class PlayerTests
         Assert.Equal(1, ProfileManager.playerDied);
         Assert.Equal(score, ProfileManager.Score);
     }
+
+    // Forward held, the vehicle goes past maxSpeed and keeps the level's third star; started with a
+    // tap and flown at maxSpeed, it keeps two.
+    [Theory]
+    [InlineData("axis Horizontal 1", 3)]
+    [InlineData("touch 1000 500", 2)]
+    public void ForwardInputKeepsTheThirdStar(string start, int stars)
+    {
+        PlayerController pc = Race();
+        Run(start, "release");
+        Assert.True(RunUntil(() => ProfileManager.ActualPlayerCheckpoint == 1, 6));
+        Assert.Equal(stars == 3, pc.Speed > pc.maxSpeed);
+        Assert.Equal(stars, ProfileManager.PlayerCheckPoints[0][0]);
+    }
 }
 
 public class EndScreenTests

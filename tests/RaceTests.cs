@@ -24,7 +24,7 @@ public class RaceTests
     static PlayerController StartRace()
     {
         PlayerController pc = Race();
-        Run("wait 1", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0");
+        Run("wait 1", "touch 1000 500", "wait 0.1", "release");
         return pc;
     }
 
