@@ -549,13 +549,13 @@ public class GUIController : MonoBehaviour{
 		  // Shows minutes, seconds and milliseconds of the magnitude, for example 75.25 s as
 		  // 01:15.250. A leading minus and red text mark overtime. Running out of time sets health
 		  // to 0, which ends the race.
-		  HUD_RemainingTimeText.text = string.Format ("-{0:00}:{1:00}.{2:000}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Abs (timecounter) % 60, (Mathf.Abs (timecounter) * 1000) % 1000);
+		  HUD_RemainingTimeText.text = string.Format ("-{0:00}:{1:00}.{2:000}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Floor (Mathf.Abs (timecounter) % 60), (Mathf.Abs (timecounter) * 1000) % 1000);
 		  pc.health = 0;
 		  ingameMessage.removeStaticMessage(3);
 		  Message("Time is up!!", Color.red);
 		} else {
 		  HUD_RemainingTimeText.color = Color.green;
-		  HUD_RemainingTimeText.text = string.Format ("{0:00}:{1:00}.{2:000}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Abs (timecounter) % 60, (Mathf.Abs (timecounter) * 1000) % 1000);
+		  HUD_RemainingTimeText.text = string.Format ("{0:00}:{1:00}.{2:000}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Floor (Mathf.Abs (timecounter) % 60), (Mathf.Abs (timecounter) * 1000) % 1000);
 		  if (timecounter <= 5 && timecounter >= 0) {
 		    string countdownmsg = " " + Mathf.Ceil(timecounter).ToString() + " ";
 		    // alpha is positive only in the upper half of each second. A fraction of 0.8 gives
@@ -625,7 +625,7 @@ public class GUIController : MonoBehaviour{
 	    if (pc.health > 0) {
 	      if (!isMultiPlayer) {
 		HUD_RemainingTimeText.color = Color.green;
-		HUD_RemainingTimeText.text = string.Format ("{0:00}:{1:00}.{2:000}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Abs (timecounter) % 60, (Mathf.Abs (timecounter) * 1000) % 1000);
+		HUD_RemainingTimeText.text = string.Format ("{0:00}:{1:00}.{2:000}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Floor (Mathf.Abs (timecounter) % 60), (Mathf.Abs (timecounter) * 1000) % 1000);
 	      }
 	      // Keyboard or controller right input also starts a single-player race.
 	      if (!isMultiPlayer && Input.GetAxis("Horizontal") > 0 && !isPlayerStartedGame && !paused) {
@@ -674,7 +674,7 @@ public class GUIController : MonoBehaviour{
     }
     HUD_RemainingTimeText.color = Color.green;
     // Multiplayer shows whole minutes and seconds only, for example 01:15.
-    HUD_RemainingTimeText.text = string.Format ("{0:00}:{1:00}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Abs (timecounter) % 60);
+    HUD_RemainingTimeText.text = string.Format ("{0:00}:{1:00}", Mathf.Floor (Mathf.Abs (timecounter) / 60), Mathf.Floor (Mathf.Abs (timecounter) % 60));
   }
 
   bool shouldEnableQuitButton() {

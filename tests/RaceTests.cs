@@ -72,6 +72,9 @@ public class RaceTests
         Engine.Run(1);
         Assert.Equal(3, GUIController.starsEnabled);
         Assert.InRange(gui.timecounter, gui.fullTimePerLevel - 1.3f, gui.fullTimePerLevel - 0.9f);
+        // The clock shows the whole seconds left, however far into the second.
+        Assert.True(RunUntil(() => gui.timecounter % 1 > 0.5f, 1));
+        Assert.StartsWith(string.Format("00:{0:00}.", Math.Floor(gui.timecounter)), gui.HUD_RemainingTimeText.text);
 
         Assert.True(RunUntil(() => GUIController.starsEnabled == 2, 5));
         Assert.True(gui.timecounter < gui.fullTimePerLevel * 0.5f);
