@@ -235,9 +235,13 @@ public class PlayerController : MonoBehaviour {
 	/// <summary>
 	/// checkPoint is the 0-based level whose start was reached. The level played until now
 	/// (ActualPlayerCheckpoint) keeps its stars and best score, and the reached one is opened and
-	/// becomes the start checkpoint.
+	/// becomes the start checkpoint. A match leaves the single-player checkpoints as they were.
 	/// </summary>
 	public void checkPointReached(int checkPoint) {
+		if (GUIController.isMultiPlayer) {
+			levelgenerator.getClosestPlatformToCamera();
+			return;
+		}
 		int d = ProfileManager.DifficultyLevel;
 		int finished = ProfileManager.ActualPlayerCheckpoint;
 		List<int> checkPoints = ProfileManager.PlayerCheckPoints[d];

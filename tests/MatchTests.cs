@@ -43,7 +43,12 @@ public class MatchTests
             Assert.True(Nemesis.LastScore > sent);
             Nemesis.SetOpponentScore(21);
             Assert.Contains(" | 21\n", Run("wait 0.1", "show"));
+            Vector3 checkpoint = Array.Find(UnityEngine.Object.FindObjectsOfType<checkpointTriggerController>(), c => c.checkPoint == 1).transform.position;
             Run("wait 6");
+            // The checkpoints passed in the match leave the single-player ones as they were.
+            Assert.True(UnityEngine.Object.FindObjectOfType<PlayerController>().transform.position.x < checkpoint.x);
+            Assert.Equal("0,-1,-1", PlayerPrefs.GetString("checkpoints0"));
+            Assert.Equal(0, ProfileManager.ActualPlayerCheckpoint);
             Assert.Contains("You Won! | Player's score: " + Nemesis.LastScore + " | Opponent's score: 21 | Exit", Run("show"));
 
             // Crashed against a higher score: lost; against the same score: a draw.
