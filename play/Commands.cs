@@ -8,7 +8,7 @@ using UnityEngine;
 // The start's command language: one command a line, acting on the running scene as a player would.
 public static class Commands
 {
-    const string Usage = "commands: click NAME [N] | axis NAME VALUE | key NAME down|up | touch X Y | release | wait SECONDS | show";
+    const string Usage = "commands: click NAME [N] | slide NAME VALUE | axis NAME VALUE | key NAME down|up | touch X Y | release | opponent SCORE [finished] | wait SECONDS | show";
 
     // Runs one command and returns what it prints (empty for most). Every command but show and
     // wait runs one frame after acting, so the game sees the input.
@@ -25,6 +25,18 @@ public static class Commands
                     string error = Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                     if (error != null)
                         return error;
+                    break;
+                case "slide":
+                    // A drag sets the slider's value, which runs its onChange.
+                    UISlider slider = Reachable<UISlider>(words[1], 1);
+                    if (slider == null)
+                        return "no slider " + words[1] + " on the screen" + Covered();
+                    slider.value = ParseFloat(words[2]);
+                    break;
+                case "opponent":
+                    if (words.Length > 2 && words[2] != "finished")
+                        return Usage;
+                    Nemesis.SetOpponentScore(int.Parse(words[1]), words.Length > 2);
                     break;
                 case "axis":
                     Input.SetAxis(words[1], ParseFloat(words[2]));
@@ -60,20 +72,47 @@ public static class Commands
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    // A tap on the Nth (in the order of the hierarchy) active button of that name on the screen;
-    // copies made by Instantiate answer to their prefab's name too.
+    // A tap on the Nth (in the order of the hierarchy) button of that name that a tap reaches.
     static string Click(string name, int n)
     {
-        List<GameObject> found = new List<GameObject>();
+        UIButton button = Reachable<UIButton>(name, n);
+        if (button == null)
+            return "no button " + name + (n > 1 ? " " + n : "") + " on the screen" + Covered();
+        button.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        return null;
+    }
+
+    // The Nth active T of that name on the screen; copies made by Instantiate answer to their prefab's
+    // name too. While a popup is open, its darkener covers all but the popup's own.
+    static T Reachable<T>(string name, int n) where T : Component
+    {
+        List<T> found = new List<T>();
+        List<Transform> popups = OpenPopups();
         foreach (GameObject go in ActiveObjectsInOrder())
         {
-            if ((go.name == name || go.name == name + "(Clone)") && go.GetComponent<UIButton>() != null && OnScreen(go.transform.position))
-                found.Add(go);
+            T t = go.GetComponent<T>();
+            if ((go.name == name || go.name == name + "(Clone)") && t != null && OnScreen(go.transform.position)
+                && (popups.Count == 0 || popups.Exists(p => go.transform.IsChildOf(p))))
+                found.Add(t);
         }
-        if (n < 1 || n > found.Count)
-            return "no button " + name + (n > 1 ? " " + n : "") + " on the screen";
-        found[n - 1].SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-        return null;
+        return n >= 1 && n <= found.Count ? found[n - 1] : null;
+    }
+
+    // The popups whose darkener's collider is on (popupwindowController turns it on while open).
+    static List<Transform> OpenPopups()
+    {
+        List<Transform> open = new List<Transform>();
+        foreach (popupwindowController popup in UnityEngine.Object.FindObjectsOfType<popupwindowController>())
+        {
+            if (popup.popupdarkener.GetComponent<BoxCollider2D>().enabled)
+                open.Add(popup.transform);
+        }
+        return open;
+    }
+
+    static string Covered()
+    {
+        return OpenPopups().Count > 0 ? " (an open popup covers the rest)" : "";
     }
 
     // Active scene objects, each root followed by its children in order.
@@ -97,8 +136,9 @@ public static class Commands
             AddTree(t.GetChild(i), list);
     }
 
-    // What the player sees: the labels on the 1920x1080 screen, the buttons there (locked: disabled), the in-game
-    // messages, the open popup and the player's state.
+    // What the player sees: the labels on the 1920x1080 screen, the buttons there (locked: disabled), the stars
+    // lit, the texts in the game's world in the camera's view, the in-game messages, the open popup, the music
+    // and the player's state.
     static string Show()
     {
         // An open popup's text has a line of its own.
@@ -110,6 +150,8 @@ public static class Commands
         }
         StringBuilder labels = new StringBuilder();
         StringBuilder buttons = new StringBuilder();
+        StringBuilder stars = new StringBuilder();
+        GUIController gui = UnityEngine.Object.FindObjectOfType<GUIController>();
         foreach (GameObject go in ActiveObjectsInOrder())
         {
             if (!OnScreen(go.transform.position))
@@ -120,12 +162,30 @@ public static class Commands
             UIButton button = go.GetComponent<UIButton>();
             if (button != null)
                 buttons.Append(buttons.Length > 0 ? " " : "").Append(go.name.Replace("(Clone)", "")).Append(button.isEnabled ? "" : "(locked)");
+            // The HUD's stars, and each checkpoint button's.
+            CheckPointButtonController checkpoint = go.GetComponent<CheckPointButtonController>();
+            if (checkpoint != null)
+                stars.Append(Lit(checkpoint.stars));
+            if (gui != null && go == gui.HUD_StarsBar.gameObject)
+                stars.Append(Lit(gui.HUD_star1, gui.HUD_star2, gui.HUD_star3));
+        }
+        StringBuilder texts = new StringBuilder();
+        Camera camera = Camera.main;
+        foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+        {
+            Vector3 v = camera != null ? camera.WorldToViewportPoint(mesh.transform.position) : Vector3.zero;
+            if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1 && mesh.color.a > 0 && mesh.text.Trim().Length > 0)
+                texts.Append(texts.Length > 0 ? " | " : "").Append(Plain(mesh.text));
         }
         StringBuilder text = new StringBuilder();
         if (labels.Length > 0)
             text.Append("labels: ").Append(labels).Append('\n');
         if (buttons.Length > 0)
             text.Append("buttons: ").Append(buttons).Append('\n');
+        if (stars.Length > 0)
+            text.Append("stars:").Append(stars).Append('\n');
+        if (texts.Length > 0)
+            text.Append("texts: ").Append(texts).Append('\n');
         foreach (inGameMessageController messages in UnityEngine.Object.FindObjectsOfType<inGameMessageController>())
         {
             GUIText fixedMessage = messages.GetComponent<GUIText>();
@@ -143,6 +203,9 @@ public static class Commands
         // The store's answer to the last purchase (the shop's code leaves it unhandled).
         if (OnePF.OpenIAB.LastSku != null)
             text.Append("store: purchase of ").Append(OnePF.OpenIAB.LastSku).Append(OnePF.OpenIAB.LastPaid ? " paid" : " answered unpaid").Append('\n');
+        AudioSource music = MusicController.instance != null ? MusicController.instance.GetComponent<AudioSource>() : null;
+        if (music != null && music.isPlaying)
+            text.Append(string.Format(CultureInfo.InvariantCulture, "music: {0} volume {1:0.##}\n", music.clip.name, music.volume));
         PlayerController pc = UnityEngine.Object.FindObjectOfType<PlayerController>();
         if (pc != null)
         {
@@ -159,6 +222,12 @@ public static class Commands
             text.Append(string.Format(CultureInfo.InvariantCulture, "player: position ({0:0.##}, {1:0.##}) score {2}\n", p.x, p.y, ExampleGameController.Score));
         }
         return text.ToString().TrimEnd('\n');
+    }
+
+    // The lit stars of a row, as " 2/3".
+    static string Lit(params UISprite[] row)
+    {
+        return " " + Array.FindAll(row, star => star.gameObject.activeSelf).Length + "/" + row.Length;
     }
 
     // NGUI's virtual screen: 1920x1080 with the origin at its centre.

@@ -17,7 +17,7 @@ public class MatchTests
         Assert.Contains("Waiting for your opponent to finish...", Run("show"));
         // The final score went at the crash: the server keeps it.
         Assert.Equal(GUIController.score + GUIController.scorebonus, Nemesis.LastScore);
-        Nemesis.SetOpponentScore(opponentScore < 0 ? Nemesis.LastScore : opponentScore);
+        Run("opponent " + (opponentScore < 0 ? Nemesis.LastScore : opponentScore));
         Run("wait 8");
         return Run("show");
     }
@@ -41,7 +41,7 @@ public class MatchTests
             Assert.InRange(sent, 1, GUIController.score + GUIController.scorebonus);
             Run("wait 1");
             Assert.True(Nemesis.LastScore > sent);
-            Nemesis.SetOpponentScore(21);
+            Run("opponent 21");
             Assert.Contains(" | 21\n", Run("wait 0.1", "show"));
             Run("wait 6");
             Assert.Contains("You Won! | Player's score: " + Nemesis.LastScore + " | Opponent's score: 21 | Exit", Run("show"));

@@ -68,6 +68,9 @@ public class MenuTests
     {
         Run("wait 1", "click GUI_ngui_optionsButton", "wait 1", "click GUI_ngui_settingsButton", "wait 1");
         Assert.Contains("Music | ON | Sound FX | ON | Shadows | GFX level | MEDIUM", Run("show"));
+        Run("slide GUI_ngui_settingsMusicVolumeSlider 0.4", "slide GUI_ngui_settingsSfxVolumeSlider 0.6");
+        Assert.Contains("Music volume | 0.4 | Sound volume | 0.6", Run("show"));
+        Assert.Contains("music: menuMusic volume 0.4", Run("show"));
 
         Run("click GUI_ngui_settingsMusicButton", "click GUI_ngui_settingsSfxButton", "click GUI_ngui_settingsShadowButton");
         Assert.Equal(0, ProfileManager.PlayerMusic);
@@ -82,10 +85,6 @@ public class MenuTests
         Run("click GUI_ngui_settingsGfxlevelButton");
         Assert.Contains("GFX level | LOW", Run("show"));
         Assert.Equal(0, ProfileManager.GFXLevel);
-
-        GameObject.Find("GUI_ngui_settingsMusicVolumeSlider").GetComponent<UISlider>().value = 0.4f;
-        GameObject.Find("GUI_ngui_settingsSfxVolumeSlider").GetComponent<UISlider>().value = 0.6f;
-        Assert.Contains("Music volume | 0.4 | Sound volume | 0.6", Run("show"));
 
         TestScene.Restart();
         Run("wait 1");
@@ -145,6 +144,8 @@ public class MenuTests
         string shown = Run("wait 1", "click GUI_ngui_quitButton", "wait 1", "show");
         Assert.Contains("popup: Are you sure you want to quit?", shown);
         Assert.False(Engine.QuitRequested);
+        // The popup's darkener covers the menu behind it.
+        Assert.Contains("no button GUI_ngui_playButton", Run("click GUI_ngui_playButton"));
 
         Run("click generalPopupWindow_okButton");
         Assert.True(Engine.QuitRequested);

@@ -98,10 +98,14 @@ public static class Nemesis {
 		get { return lastScore; }
 	}
 
-	/// <summary>Test-only: the opponent's score as the server relays it.</summary>
-	public static void SetOpponentScore(int score) {
+	/// <summary>The opponent's score, and whether the opponent has finished, as the server relays them
+	/// during a match with the match time; the last score counts when the match ends.</summary>
+	public static void SetOpponentScore(int score, bool finished) {
+		if (!Data.GameIsRunning) {
+			return;
+		}
 		opponentScore = score;
-		OnOpponentStateChanged?.Invoke(score, (int)(Data.GameTime - Data.RemainingTimeRaw), false);
+		OnOpponentStateChanged?.Invoke(score, (int)(Data.GameTime - Data.RemainingTimeRaw), finished);
 	}
 
 	/// <summary>Test-only: forgets the mode, the match, the scores and every subscriber.</summary>
