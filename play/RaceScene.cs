@@ -47,19 +47,21 @@ public class RaceScene
         return scene;
     }
 
-    // The camera carries the level generator: resetScene puts it back at the course start, the
-    // objFollow keeps it cameraDistance ahead of the player, and Update builds as it moves.
+    // The camera's rig carries the level generator: resetScene puts it back at the course start,
+    // the objFollow keeps it cameraDistance ahead of the player, and Update builds as it moves.
+    // The camera that is seen is its child, so a shake moves the view alone.
     void BuildCamera()
     {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
+        GameObject cam = new GameObject("Camera Rig");
         cam.transform.position = new Vector3(-1.25f, 3.5f, 9.39171f);
         // It looks back at the player's plane, so the course (toward -x) runs to the right.
         cam.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        cam.AddComponent<Camera>();
-        cam.AddComponent<AudioListener>();
         cam.AddComponent<objFollow>();
-        cam.AddComponent<cameraShake>();
+        GameObject view = Child(cam, "Main Camera", Vector3.zero);
+        view.tag = "MainCamera";
+        view.AddComponent<Camera>();
+        view.AddComponent<AudioListener>();
+        view.AddComponent<cameraShake>();
 
         GameObject[] platforms = {
             PlatformPrefab("platform_plain", 2),

@@ -19,8 +19,8 @@ public class cameraShake : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (! origposWasSaved) {
-			originalPosition = transform.position;
-			startpos = transform.position;
+			originalPosition = transform.localPosition;
+			startpos = transform.localPosition;
 		}
 	
 		if (shouldShake) {
@@ -29,16 +29,16 @@ public class cameraShake : MonoBehaviour {
 				// Each frame picks a new random offset of up to 0.2 units on x and y around the
 				// saved position, keeping the current z.
 				moveDelta = new Vector2(TimeBasedRandomGenerator.getRandom(-0.2f,0.2f), TimeBasedRandomGenerator.getRandom(-0.2f,0.2f));
-				endpos = new Vector3(originalPosition.x + moveDelta.x,originalPosition.y + moveDelta.y,transform.position.z);
+				endpos = new Vector3(originalPosition.x + moveDelta.x,originalPosition.y + moveDelta.y,transform.localPosition.z);
 				// The lerp factor runs from 1 down to 0 as tempshakeTime drains, so the camera
 				// moves from startpos toward the offset.
-				transform.position = Vector3.Lerp (startpos,endpos,(1 / shakeTime) * tempshakeTime);
+				transform.localPosition = Vector3.Lerp (startpos,endpos,(1 / shakeTime) * tempshakeTime);
 				tempshakeTime -= Time.deltaTime;
 			} else {
-				transform.position = Vector3.Lerp(transform.position, originalPosition, Time.deltaTime * 10);
+				transform.localPosition = Vector3.Lerp(transform.localPosition, originalPosition, Time.deltaTime * 10);
 				// Compares absolute y values only, and the difference is not absolute, so the
 				// shake ends once the camera is not more than 0.01 above the original height.
-				if (Mathf.Abs(transform.position.y) - Mathf.Abs(originalPosition.y) < 0.01f) {
+				if (Mathf.Abs(transform.localPosition.y) - Mathf.Abs(originalPosition.y) < 0.01f) {
 					shouldShake = false;
 					// Clearing this lets the next frames resave the resting position before any
 					// new shake starts.

@@ -58,6 +58,16 @@ public class RaceTests
         Assert.Contains("CHECKPOINT 2", Texts());
         Assert.Equal(0, ProfileManager.EnabledDifficultyLevel);
 
+        // Shaken all the way (as when the vehicle is hurt), the view stays about the generator,
+        // which gives the third level its own time: 47.5 wide at 0.6 x maxSpeed.
+        Assert.True(RunUntil(() => {
+            cameraShake.shouldShake = true;
+            return ProfileManager.ActualPlayerCheckpoint == 2;
+        }, 10));
+        Engine.Frame();
+        Assert.Equal(47.5f / 6, gui.fullTimePerLevel, 3);
+        Assert.InRange(Camera.main.transform.position.x - lg.transform.position.x, -0.3f, 0.3f);
+
         // Past the last level the course comes back to level 0 as a boss section, and finishing
         // the course opens the next difficulty.
         Assert.True(RunUntil(() => GameObject.FindGameObjectWithTag("boss") != null, 20));
