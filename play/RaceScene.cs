@@ -107,6 +107,10 @@ public class RaceScene
         lg.LevelText = LevelTextPrefab();
         lg.checkpointTrigger = TriggerPrefab("checkpointTrigger");
         lg.checkpointTrigger.AddComponent<checkpointTriggerController>();
+        // It stands half an element into its level, so that when the vehicle passes it the point
+        // the level generator measures from (cameraDistance ahead of it, trailing the vehicle more
+        // the faster it goes) lies on the level's first platform even at twice maxSpeed.
+        lg.checkpointTrigger.GetComponent<BoxCollider>().center = new Vector3(-elementWidth / 2f, 5f, 0f);
         lg.BossFightTrigger = TriggerPrefab("BossFightTrigger");
         lg.BossFightTrigger.AddComponent<bossFightTriggerController>();
         lg.BossPrefab = BossPrefab();

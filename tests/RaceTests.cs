@@ -45,6 +45,7 @@ public class RaceTests
     public void CourseStreamsAheadIsCulledBehindPassesCheckpointsAndLoopsIntoBossSection()
     {
         PlayerController pc = StartRace();
+        Run("axis Horizontal 1");
         Assert.Equal(lg.platformStartPos, lg.activePlatforms[0].transform.position.x);
         Assert.Contains("CHECKPOINT 1", Texts());
 
@@ -58,8 +59,8 @@ public class RaceTests
         Assert.Contains("CHECKPOINT 2", Texts());
         Assert.Equal(0, ProfileManager.EnabledDifficultyLevel);
 
-        // Shaken all the way (as when the vehicle is hurt), the view stays about the generator,
-        // which gives the third level its own time: 47.5 wide at 0.6 x maxSpeed.
+        // Pushed and shaken all the way (as when the vehicle is hurt), the view stays about the
+        // generator, which gives the third level its own time: 47.5 wide at 0.6 x maxSpeed.
         Assert.True(RunUntil(() => {
             cameraShake.shouldShake = true;
             return ProfileManager.ActualPlayerCheckpoint == 2;
