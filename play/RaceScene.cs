@@ -527,7 +527,7 @@ public class RaceScene
         boss.leftCanon.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
         Child(head, "teeth", new Vector3(0f, -0.7f, -0.3f)).AddComponent<bossTeethController>();
 
-        bossGunController gun = MachineGun(head, boss);
+        bossGunController gun = MachineGun(body, boss);
         bossHeadController headController = head.AddComponent<bossHeadController>();
         headController.bc = boss;
         headController.gunController = gun;
@@ -568,12 +568,15 @@ public class RaceScene
         return limb;
     }
 
-    // The machine gun under the boss's head: a trailer and spinning pipes, firing when the head
-    // is hit until its own health runs out.
-    bossGunController MachineGun(GameObject head, bossController boss)
+    // The machine gun at the boss's head: a trailer and spinning pipes, firing when the head is
+    // hit until its own health runs out.
+    bossGunController MachineGun(GameObject body, bossController boss)
     {
-        // It fires backward along its own forward axis, turned onto the head's +y.
-        GameObject go = Child(head, "machineGun", new Vector3(0f, -0.6f, -0.9f));
+        // It turns on the body, which does not pitch with the head, about its own x axis, and
+        // fires backward along its own forward axis; at rest it points down. Its pipes run along
+        // a line 0.6 off its pivot (pipeEnd marks the foot of that offset), and the aim it works
+        // out from that distance puts the line through a player level with the pivot (the head).
+        GameObject go = Child(body, "machineGun", new Vector3(0f, 1f, 0f));
         go.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
         Body(go, true);
         Mesh(go, new Vector3(0.4f, 0.4f, 1f));
@@ -581,7 +584,7 @@ public class RaceScene
         GameObject trailer = Child(go, "trailer", new Vector3(0f, 0f, 0.8f));
         Body(trailer, true);
         Mesh(trailer, new Vector3(0.4f, 0.4f, 0.6f));
-        GameObject pipes = Child(go, "machineGunPipes", new Vector3(0f, 0f, -0.9f));
+        GameObject pipes = Child(go, "machineGunPipes", new Vector3(0f, 0.6f, -0.9f));
         CapsuleCollider pipesCollider = pipes.AddComponent<CapsuleCollider>();
         pipesCollider.isTrigger = true;
         pipesCollider.radius = 0.2f;
@@ -595,7 +598,7 @@ public class RaceScene
         gun.bulletpool = go.GetComponent<ObjectPooler>();
         gun.torqueFire = Child(pipes, "torqueFire", new Vector3(0f, 0f, -0.5f)).AddComponent<ParticleEmitter>();
         gun.torqueFire.emit = false;
-        gun.pipeEndPos = Child(pipes, "pipeEnd", new Vector3(0f, 0f, -0.5f)).transform;
+        gun.pipeEndPos = Child(pipes, "pipeEnd", new Vector3(0f, 0f, 0.9f)).transform;
         gun.pipePoses = new Transform[] {
             Child(pipes, "pipe1", new Vector3(0.1f, 0f, -0.7f)).transform,
             Child(pipes, "pipe2", new Vector3(-0.1f, 0f, -0.7f)).transform,

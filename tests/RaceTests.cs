@@ -267,6 +267,13 @@ public class RaceTests
         Engine.Frame();
         Assert.True(boss.bGunControl.isFiring);
         Assert.True(boss.bGunControl.machineGunLoopSFX.isPlaying);
+        // Its bullets reach the vehicle, each taking an enemy bullet's damage off the shield.
+        float shield = pc.shield;
+        Assert.True(RunUntil(() => {
+            pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
+            return pc.shield < shield;
+        }, 2));
+        Assert.Equal(shield - pc.enemyBulletDamage, pc.shield);
 
         Assert.True(RunUntil(() => {
             pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
