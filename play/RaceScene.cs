@@ -325,17 +325,21 @@ public class RaceScene
         return go;
     }
 
-    // Two doors across the element; the opener ahead of them (toward +x, where the player comes
-    // from) opens them and closes them once the player is 2 past, the one behind them serves
-    // whatever comes the other way.
+    // Two doors across the element, each hinged upright at a side of the course and reaching to
+    // its middle, solid and 7 tall; open, they turn back along the sides. The opener ahead of
+    // them (toward +x, where the player comes from) opens them in time for a vehicle at twice
+    // maxSpeed and closes them once it is 2 past, the one behind them serves whatever comes the
+    // other way.
     static void AddGate(GameObject go)
     {
-        GameObject left = Child(go, "gateLeft", new Vector3(-1.25f, 0f, 0f));
+        GameObject left = Child(go, "gateLeft", new Vector3(-1.25f, 0f, 2f));
         left.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
-        GameObject right = Child(go, "gateRight", new Vector3(-1.25f, 7f, 0f));
+        Box(left, new Vector3(0f, 1f, 3.5f), new Vector3(0.2f, 2f, 7f), false);
+        GameObject right = Child(go, "gateRight", new Vector3(-1.25f, 7f, -2f));
         right.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        Box(right, new Vector3(-1f, -3.5f, 0f), new Vector3(2f, 7f, 0.2f), false);
         left.tag = right.tag = "door";
-        gateController front = Opener(go, "openerFront", 2f, left, right);
+        gateController front = Opener(go, "openerFront", 4f, left, right);
         gateController back = Opener(go, "openerBack", -4.5f, left, right);
         front.isBeforeOpener = true;
         front.otherController = back;

@@ -161,6 +161,7 @@ public class RaceTests
     public void PlatesPayOnceAndGatesOpenForThePlayerAndCloseBehindIt()
     {
         PlayerController pc = StartRace();
+        Run("axis Horizontal 1");
         obstaclePlateShot plate = null;
         Assert.True(RunUntil(() => (plate = Ahead<obstaclePlateShot>(pc)) != null, 5));
         Input.SetKey(KeyCode.Space, true);
@@ -176,6 +177,11 @@ public class RaceTests
         gateController gate = null;
         Assert.True(RunUntil(() => (gate = Ahead<gateController>(pc, g => g.isBeforeOpener)) != null, 5));
         Assert.True(RunUntil(() => gate.shouldOpen, 5));
+        // At twice maxSpeed the vehicle finds them open when it gets there.
+        float shield = pc.shield;
+        Assert.True(RunUntil(() => pc.transform.position.x < gate.gateLeft.transform.position.x - 1, 1));
+        Assert.Equal(2 * pc.maxSpeed, pc.Speed);
+        Assert.Equal(shield, pc.shield);
         // The vehicle waits just past the doors (with time on the clock) until they have closed.
         Func<bool, Func<bool>> wait = opened => () => {
             pc.transform.position = new Vector3(gate.gateLeft.transform.position.x - 3, pc.transform.position.y, 0);
@@ -187,6 +193,20 @@ public class RaceTests
         Assert.True(RunUntil(wait(false), 5));
         Assert.False(gate.isOpened);
         Assert.Equal(0, gate.gateLeft.transform.rotation.eulerAngles.y, 1);
+
+        // Shut, they hurt a drone or a vehicle that flies into them.
+        GameObject drone = null;
+        Assert.True(RunUntil(() => wait(false)() && (drone = GameObject.FindGameObjectWithTag("enemy")) != null, 5));
+        enemyController enemy = drone.GetComponent<enemyController>();
+        float droneLeft = enemy.shield + enemy.health;
+        Vector3 door = new Vector3(gate.gateLeft.transform.position.x, pc.transform.position.y, 0);
+        Assert.True(RunUntil(() => {
+            drone.transform.position = door;
+            return enemy.shield + enemy.health < droneLeft;
+        }, 0.2f));
+        shield = pc.shield;
+        pc.transform.position = door + Vector3.right;
+        Assert.True(RunUntil(() => pc.shield < shield, 0.2f));
     }
 
     [Fact]
