@@ -47,19 +47,21 @@ public class RaceScene
         return scene;
     }
 
-    // The camera carries the level generator: resetScene puts it back at the course start, the
-    // objFollow keeps it cameraDistance ahead of the player, and Update builds as it moves.
+    // The camera's rig carries the level generator: resetScene puts it back at the course start,
+    // the objFollow keeps it cameraDistance ahead of the player, and Update builds as it moves.
+    // The camera that is seen is its child, so a shake moves the view alone.
     void BuildCamera()
     {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
+        GameObject cam = new GameObject("Camera Rig");
         cam.transform.position = new Vector3(-1.25f, 3.5f, 9.39171f);
         // It looks back at the player's plane, so the course (toward -x) runs to the right.
         cam.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        cam.AddComponent<Camera>();
-        cam.AddComponent<AudioListener>();
         cam.AddComponent<objFollow>();
-        cam.AddComponent<cameraShake>();
+        GameObject view = Child(cam, "Main Camera", Vector3.zero);
+        view.tag = "MainCamera";
+        view.AddComponent<Camera>();
+        view.AddComponent<AudioListener>();
+        view.AddComponent<cameraShake>();
 
         GameObject[] platforms = {
             PlatformPrefab("platform_plain", 2),
@@ -105,6 +107,10 @@ public class RaceScene
         lg.LevelText = LevelTextPrefab();
         lg.checkpointTrigger = TriggerPrefab("checkpointTrigger");
         lg.checkpointTrigger.AddComponent<checkpointTriggerController>();
+        // It stands half an element into its level, so that when the vehicle passes it the point
+        // the level generator measures from (cameraDistance ahead of it, trailing the vehicle more
+        // the faster it goes) lies on the level's first platform even at twice maxSpeed.
+        lg.checkpointTrigger.GetComponent<BoxCollider>().center = new Vector3(-elementWidth / 2f, 5f, 0f);
         lg.BossFightTrigger = TriggerPrefab("BossFightTrigger");
         lg.BossFightTrigger.AddComponent<bossFightTriggerController>();
         lg.BossPrefab = BossPrefab();
@@ -319,17 +325,21 @@ public class RaceScene
         return go;
     }
 
-    // Two doors across the element; the opener ahead of them (toward +x, where the player comes
-    // from) opens them and closes them once the player is 2 past, the one behind them serves
-    // whatever comes the other way.
+    // Two doors across the element, each hinged upright at a side of the course and reaching to
+    // its middle, solid and 7 tall; open, they turn back along the sides. The opener ahead of
+    // them (toward +x, where the player comes from) opens them in time for a vehicle at twice
+    // maxSpeed and closes them once it is 2 past, the one behind them serves whatever comes the
+    // other way.
     static void AddGate(GameObject go)
     {
-        GameObject left = Child(go, "gateLeft", new Vector3(-1.25f, 0f, 0f));
+        GameObject left = Child(go, "gateLeft", new Vector3(-1.25f, 0f, 2f));
         left.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
-        GameObject right = Child(go, "gateRight", new Vector3(-1.25f, 7f, 0f));
+        Box(left, new Vector3(0f, 1f, 3.5f), new Vector3(0.2f, 2f, 7f), false);
+        GameObject right = Child(go, "gateRight", new Vector3(-1.25f, 7f, -2f));
         right.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        Box(right, new Vector3(-1f, -3.5f, 0f), new Vector3(2f, 7f, 0.2f), false);
         left.tag = right.tag = "door";
-        gateController front = Opener(go, "openerFront", 2f, left, right);
+        gateController front = Opener(go, "openerFront", 4f, left, right);
         gateController back = Opener(go, "openerBack", -4.5f, left, right);
         front.isBeforeOpener = true;
         front.otherController = back;
@@ -521,7 +531,7 @@ public class RaceScene
         boss.leftCanon.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
         Child(head, "teeth", new Vector3(0f, -0.7f, -0.3f)).AddComponent<bossTeethController>();
 
-        bossGunController gun = MachineGun(head, boss);
+        bossGunController gun = MachineGun(body, boss);
         bossHeadController headController = head.AddComponent<bossHeadController>();
         headController.bc = boss;
         headController.gunController = gun;
@@ -562,12 +572,15 @@ public class RaceScene
         return limb;
     }
 
-    // The machine gun under the boss's head: a trailer and spinning pipes, firing when the head
-    // is hit until its own health runs out.
-    bossGunController MachineGun(GameObject head, bossController boss)
+    // The machine gun at the boss's head: a trailer and spinning pipes, firing when the head is
+    // hit until its own health runs out.
+    bossGunController MachineGun(GameObject body, bossController boss)
     {
-        // It fires backward along its own forward axis, turned onto the head's +y.
-        GameObject go = Child(head, "machineGun", new Vector3(0f, -0.6f, -0.9f));
+        // It turns on the body, which does not pitch with the head, about its own x axis, and
+        // fires backward along its own forward axis; at rest it points down. Its pipes run along
+        // a line 0.6 off its pivot (pipeEnd marks the foot of that offset), and the aim it works
+        // out from that distance puts the line through a player level with the pivot (the head).
+        GameObject go = Child(body, "machineGun", new Vector3(0f, 1f, 0f));
         go.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
         Body(go, true);
         Mesh(go, new Vector3(0.4f, 0.4f, 1f));
@@ -575,7 +588,7 @@ public class RaceScene
         GameObject trailer = Child(go, "trailer", new Vector3(0f, 0f, 0.8f));
         Body(trailer, true);
         Mesh(trailer, new Vector3(0.4f, 0.4f, 0.6f));
-        GameObject pipes = Child(go, "machineGunPipes", new Vector3(0f, 0f, -0.9f));
+        GameObject pipes = Child(go, "machineGunPipes", new Vector3(0f, 0.6f, -0.9f));
         CapsuleCollider pipesCollider = pipes.AddComponent<CapsuleCollider>();
         pipesCollider.isTrigger = true;
         pipesCollider.radius = 0.2f;
@@ -589,7 +602,7 @@ public class RaceScene
         gun.bulletpool = go.GetComponent<ObjectPooler>();
         gun.torqueFire = Child(pipes, "torqueFire", new Vector3(0f, 0f, -0.5f)).AddComponent<ParticleEmitter>();
         gun.torqueFire.emit = false;
-        gun.pipeEndPos = Child(pipes, "pipeEnd", new Vector3(0f, 0f, -0.5f)).transform;
+        gun.pipeEndPos = Child(pipes, "pipeEnd", new Vector3(0f, 0f, 0.9f)).transform;
         gun.pipePoses = new Transform[] {
             Child(pipes, "pipe1", new Vector3(0.1f, 0f, -0.7f)).transform,
             Child(pipes, "pipe2", new Vector3(-0.1f, 0f, -0.7f)).transform,

@@ -45,6 +45,7 @@ public class RaceTests
     public void CourseStreamsAheadIsCulledBehindPassesCheckpointsAndLoopsIntoBossSection()
     {
         PlayerController pc = StartRace();
+        Run("axis Horizontal 1");
         Assert.Equal(lg.platformStartPos, lg.activePlatforms[0].transform.position.x);
         Assert.Contains("CHECKPOINT 1", Texts());
 
@@ -57,6 +58,16 @@ public class RaceTests
         Assert.True(RunUntil(() => ProfileManager.ActualPlayerCheckpoint == 1, 10));
         Assert.Contains("CHECKPOINT 2", Texts());
         Assert.Equal(0, ProfileManager.EnabledDifficultyLevel);
+
+        // Pushed and shaken all the way (as when the vehicle is hurt), the view stays about the
+        // generator, which gives the third level its own time: 47.5 wide at 0.6 x maxSpeed.
+        Assert.True(RunUntil(() => {
+            cameraShake.shouldShake = true;
+            return ProfileManager.ActualPlayerCheckpoint == 2;
+        }, 10));
+        Engine.Frame();
+        Assert.Equal(47.5f / 6, gui.fullTimePerLevel, 3);
+        Assert.InRange(Camera.main.transform.position.x - lg.transform.position.x, -0.3f, 0.3f);
 
         // Past the last level the course comes back to level 0 as a boss section, and finishing
         // the course opens the next difficulty.
@@ -153,6 +164,7 @@ public class RaceTests
     public void PlatesPayOnceAndGatesOpenForThePlayerAndCloseBehindIt()
     {
         PlayerController pc = StartRace();
+        Run("axis Horizontal 1");
         obstaclePlateShot plate = null;
         Assert.True(RunUntil(() => (plate = Ahead<obstaclePlateShot>(pc)) != null, 5));
         Input.SetKey(KeyCode.Space, true);
@@ -168,6 +180,11 @@ public class RaceTests
         gateController gate = null;
         Assert.True(RunUntil(() => (gate = Ahead<gateController>(pc, g => g.isBeforeOpener)) != null, 5));
         Assert.True(RunUntil(() => gate.shouldOpen, 5));
+        // At twice maxSpeed the vehicle finds them open when it gets there.
+        float shield = pc.shield;
+        Assert.True(RunUntil(() => pc.transform.position.x < gate.gateLeft.transform.position.x - 1, 1));
+        Assert.Equal(2 * pc.maxSpeed, pc.Speed);
+        Assert.Equal(shield, pc.shield);
         // The vehicle waits just past the doors (with time on the clock) until they have closed.
         Func<bool, Func<bool>> wait = opened => () => {
             pc.transform.position = new Vector3(gate.gateLeft.transform.position.x - 3, pc.transform.position.y, 0);
@@ -179,6 +196,20 @@ public class RaceTests
         Assert.True(RunUntil(wait(false), 5));
         Assert.False(gate.isOpened);
         Assert.Equal(0, gate.gateLeft.transform.rotation.eulerAngles.y, 1);
+
+        // Shut, they hurt a drone or a vehicle that flies into them.
+        GameObject drone = null;
+        Assert.True(RunUntil(() => wait(false)() && (drone = GameObject.FindGameObjectWithTag("enemy")) != null, 5));
+        enemyController enemy = drone.GetComponent<enemyController>();
+        float droneLeft = enemy.shield + enemy.health;
+        Vector3 door = new Vector3(gate.gateLeft.transform.position.x, pc.transform.position.y, 0);
+        Assert.True(RunUntil(() => {
+            drone.transform.position = door;
+            return enemy.shield + enemy.health < droneLeft;
+        }, 0.2f));
+        shield = pc.shield;
+        pc.transform.position = door + Vector3.right;
+        Assert.True(RunUntil(() => pc.shield < shield, 0.2f));
     }
 
     [Fact]
@@ -259,6 +290,13 @@ public class RaceTests
         Engine.Frame();
         Assert.True(boss.bGunControl.isFiring);
         Assert.True(boss.bGunControl.machineGunLoopSFX.isPlaying);
+        // Its bullets reach the vehicle, each taking an enemy bullet's damage off the shield.
+        float shield = pc.shield;
+        Assert.True(RunUntil(() => {
+            pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
+            return pc.shield < shield;
+        }, 2));
+        Assert.Equal(shield - pc.enemyBulletDamage, pc.shield);
 
         Assert.True(RunUntil(() => {
             pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
