@@ -35,10 +35,10 @@ public static class GuiScene
         GameFlowController checkpoints = BuildCheckpointSelector(gui, root.transform);
         BuildHud(gui, root.transform);
         BuildEndScreens(gui, root.transform);
-        // The exit window waits above the screen (no code opens it); its button quits.
+        // The exit window waits above the screen (no code opens it); its button closes it.
         GameObject exitWindow = Sprite("GUI_ExitConfirmWindow", root.transform, 0, Off, 900, 500).gameObject;
         Label("Label", exitWindow.transform, "Are you sure you want to quit?", 0, 100);
-        Button("GUI_ExitConfirmWindow_cancelButton", exitWindow.transform, 0, -120, "Quit", On(gui, "buttonClick"), On(gui, "OnExitWindowCancelPress"));
+        Button("GUI_ExitConfirmWindow_cancelButton", exitWindow.transform, 0, -120, "Cancel", On(gui, "buttonClick"), On(gui, "OnExitWindowCancelPress"));
         gui.GUI_ExitConfirmWindow = exitWindow;
         // The popups lie over everything else.
         gui.statisticsPopupWindow = Popup("statisticsPopupWindow", root.transform, gui);
@@ -122,8 +122,11 @@ public static class GuiScene
         Label("title", settings.transform, "Settings", 0, 470);
         gui.GUI_ngui_settingsBackButton = Button("GUI_ngui_settingsBackButton", settings.transform, -760, 470, "Back", On(gui, "buttonClick"), On(gui, "OnSettingsBackPressed"));
 
+        // Its clip shows five rows from the grid's top at y 390 down.
         GameObject list = Node("settingsList", settings.transform, 0, 0);
-        list.AddComponent<UIPanel>();
+        UIPanel clip = list.AddComponent<UIPanel>();
+        clip.height = 650;
+        clip.clipOffset = new Vector2(0, 390 - 650 / 2);
         list.AddComponent<UIScrollView>();
         UIGrid grid = Node("grid", list.transform, 0, 390).AddComponent<UIGrid>();
         grid.maxPerLine = 1;

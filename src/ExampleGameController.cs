@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ExampleGameController : MonoBehaviour {
 
-	// The sample player's best distance score, set by ExampleplayerController.
+	// The sample player's distance score, set by ExampleplayerController.
 	public static int Score;
 
 	private float reportTimer = 0;

@@ -50,8 +50,8 @@ public class ExampleplayerController : MonoBehaviour {
 	
 			
 	        // compute distance
-			if (transform.position.x - prevPos > greatestDistance) {
-				greatestDistance = transform.position.x - prevPos;
+			if (transform.position.x - prevPos > 0) {
+				greatestDistance += transform.position.x - prevPos;
                 ExampleGameController.Score = (int) (Mathf.RoundToInt(greatestDistance * 100)); 
 			}
 		    prevPos = transform.position.x; 		
@@ -63,6 +63,7 @@ public class ExampleplayerController : MonoBehaviour {
 		lg.GenerateLevel();
 		
 		transform.position = new Vector3(5, 5 , 0);
+		rb.velocity = Vector3.zero;
 		
 		resetPrevpos = true;
 	}

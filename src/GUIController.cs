@@ -341,13 +341,14 @@ public class GUIController : MonoBehaviour{
     //time of day: 4-8 sunrise, 18-22 sunset
     float lerptime = 0;
 
-    // lerptime 0 means full daylight colours and 1 means full night colours. During 4–8 and 18–22
-    // it grows by minutes elapsed over a 240-minute span. For example, 06:30 gives (2*60+30)/240 =
-    // 0.625. From 23 through 3 it is fixed at 1, and every other hour leaves it at 0.
+    // lerptime 0 means full daylight colours and 1 means full night colours. During 4–8 it falls
+    // and during 18–22 it grows by minutes elapsed over a 240-minute span. For example, 06:30 gives
+    // 1 - (2*60+30)/240 = 0.375. From 23 through 3 it is fixed at 1, and every other hour leaves it
+    // at 0.
     if ((hour >= 4 && hour <= 8) || (hour >= 18 && hour <= 22)) {
        if (hour >= 4 && hour <= 8) {
 	 int time = ((hour - 4) * 60) + min;
-	 lerptime = time / 240.0f;
+	 lerptime = 1 - time / 240.0f;
        }
        if (hour >= 18 && hour <= 22) {
 	 int time = ((hour - 18) * 60) + min;
@@ -581,7 +582,7 @@ public class GUIController : MonoBehaviour{
 		  HUD_star2.gameObject.SetActive(true);
 		  HUD_star3.gameObject.SetActive(true);
 		}
-		if (timecounter < fullTimePerLevel * .5f) {
+		if (timecounter >= 0 && timecounter < fullTimePerLevel * .5f) {
 		  starsEnabled = 2;
 		  HUD_star3.gameObject.SetActive(false);
 		  if (timecounter < fullTimePerLevel * .25f) {
@@ -619,7 +620,9 @@ public class GUIController : MonoBehaviour{
 		Debug.Log("sending END score: " + (score + scorebonus));
 		Nemesis.sendScore(score + scorebonus, (int)(Nemesis.Data.GameTime - timecounter), 1);
 	      }
-	      updateMultiplayerTime();
+	      if (isMultiPlayer) {
+		updateMultiplayerTime();
+	      }
 	    }
 	  } else {
 	    if (pc.health > 0) {
@@ -931,7 +934,7 @@ public class GUIController : MonoBehaviour{
 
   public void OnExitWindowCancelPress() {
     TweenPosition.Begin(GUI_ExitConfirmWindow, Constants.GUIAnimTime, new Vector3(0, 1080, 0)).SetOnFinished(() => {
-      bannerAdController.quitApp();
+      GUI_ExitConfirmWindow.GetComponent<TweenPosition>().ClearOnFinished();
     });
   }
 
@@ -1156,6 +1159,8 @@ public class GUIController : MonoBehaviour{
   /// </summary>
   void onEndScreenContinueButtonPressed() {
     levelgenerator.resetScene();
+    // Ends the last race's drone spawning, which spawnSinglePlayer starts again.
+    StopAllCoroutines();
     // Keeps menu music from starting during an in-place restart.
     canMenuMusicStart = false;
     initVariables();

@@ -22,7 +22,8 @@ public class GUI_buttonAnimController : MonoBehaviour {
     
     void Start() {
         this.button = this.GetComponent<UIButton>();
-        this.isInEnabledState = this.button.isEnabled;
+        // The label starts in its enabled colour, so a button disabled at start is dimmed too.
+        this.isInEnabledState = true;
         this.transform.localPosition = startPos;
         this.labelColor = label.color;
     }

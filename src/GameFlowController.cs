@@ -105,6 +105,7 @@ public class GameFlowController : MonoBehaviour {
         
         
         this.buttons = new List<GameObject>();
+        this.defaultSelectedButton = null;
         
         // Cells are 1742.3837 / 5 = 348.48 units, so scrolltoOffset starts at 174.24. Line 228
         // reads that start value as "not yet moved".
@@ -254,6 +255,7 @@ public class GameFlowController : MonoBehaviour {
     /// </summary>
     public IEnumerator updateButtons() {
         this.loadingLabel.SetActive(true);
+        this.scrolltoOffset = this.grid.cellHeight / 2f;
         List<List<int>> playercheckpoints = ProfileManager.PlayerCheckPoints;
         
         List<List<int>> playerbestscores = ProfileManager.PlayerCheckpointBestScores;
@@ -279,8 +281,8 @@ public class GameFlowController : MonoBehaviour {
                 chkpointButton.GetComponent<UIButton>().isEnabled = true;
             } else if (playercheckpoints[difflevel][i] > -1) {
                 this.scrolltoOffset = (i / 5) * this.grid.cellHeight;
-                // This bound uses integer division, so for 32 checkpoints it is 5, not 5.4.
-                if ((i / 5) >= (playercheckpoints[difflevel].Count - 5) / 5) {
+                // The same bound as in generateCheckPointTable: for 32 checkpoints it is 5.4.
+                if ((i / 5) >= (playercheckpoints[difflevel].Count - 5) / 5f) {
                     this.scrolltoOffset -= this.grid.cellHeight;
                 }
                 chpbc.starsOn = 0;

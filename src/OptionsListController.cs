@@ -58,10 +58,12 @@ public class OptionsListController : MonoBehaviour {
                     yoffset = trystart;
                 } else {
                     // Below the view, for example height 500, trigger 100 and trystart 550 give
-                    // 500 - 550 + 100 = 50.
-                    yoffset = (this.scrollView.height - trystart) + optiontriggers[0].height;
+                    // 550 - 500 + 100 = 150.
+                    yoffset = (trystart - this.scrollView.height) + optiontriggers[0].height;
                 }
-                SpringPanel.Begin(scrollView.gameObject, new Vector3(0, yoffset, 0), 20f);
+                // yoffset is how much further to scroll, so the spring's target is the panel's
+                // current position plus yoffset.
+                SpringPanel.Begin(scrollView.gameObject, new Vector3(0, this.scrollView.transform.localPosition.y + yoffset, 0), 20f);
                 
             }
         }

@@ -82,7 +82,7 @@ public class barrelController : MonoBehaviour
                 if (ydist > 20)
                 {
                     // Turning off gravity as well keeps a sleeping barrel still; only a collision
-                    // makes it non-kinematic again, and gravity stays off until resetBarrel.
+                    // makes it non-kinematic again, with gravity back on.
                     rb.isKinematic = true;
                     rb.useGravity = false;
                 }
@@ -103,6 +103,7 @@ public class barrelController : MonoBehaviour
             if (rbc != null && rbc.isKinematic)
             {
                 rbc.isKinematic = false;
+                rbc.useGravity = true;
                 rbc.WakeUp();
             }
         }

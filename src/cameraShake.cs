@@ -36,9 +36,8 @@ public class cameraShake : MonoBehaviour {
 				tempshakeTime -= Time.deltaTime;
 			} else {
 				transform.localPosition = Vector3.Lerp(transform.localPosition, originalPosition, Time.deltaTime * 10);
-				// Compares absolute y values only, and the difference is not absolute, so the
-				// shake ends once the camera is not more than 0.01 above the original height.
-				if (Mathf.Abs(transform.localPosition.y) - Mathf.Abs(originalPosition.y) < 0.01f) {
+				// The shake ends once the camera is back within 0.01 of its rest position.
+				if (Vector3.Distance(transform.localPosition, originalPosition) < 0.01f) {
 					shouldShake = false;
 					// Clearing this lets the next frames resave the resting position before any
 					// new shake starts.

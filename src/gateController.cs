@@ -25,8 +25,9 @@ public class gateController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Runs only while something that entered the trigger is being tracked.
-		if (shouldOpen && otherObject != null) {
+		// Runs from a trigger until the gate has closed again; a tracked object that is gone no
+		// longer holds it open.
+		if (shouldOpen) {
 			if (! isOpened ) {
 				if (!sfxPlayed) {
 					sfxPlayed = true;
@@ -47,9 +48,9 @@ public class gateController : MonoBehaviour {
 			if (isBeforeOpener) {
 				// isBeforeOpener sets the side: closes once the object is more than 2 units left
 				// of the left door, otherwise more than 2 units right.
-				shouldClose = otherObject.transform.position.x < this.gateLeft.transform.position.x - 2;
+				shouldClose = otherObject == null || otherObject.transform.position.x < this.gateLeft.transform.position.x - 2;
 			} else {
-				shouldClose = otherObject.transform.position.x > this.gateLeft.transform.position.x + 2;
+				shouldClose = otherObject == null || otherObject.transform.position.x > this.gateLeft.transform.position.x + 2;
 			}
 			if (isOpened && timeToClose <=0 && shouldClose) {
 				if (!sfxPlayed) {

@@ -66,6 +66,7 @@ public class inGameMessageController : MonoBehaviour
                             activeAnimTimes.RemoveAt(i);
                             activeYposes.RemoveAt(i);
                             activeMessageTexts.RemoveAt(i);
+                            i--;
                         }
                     }
                 }

@@ -590,7 +590,7 @@ public class levelGenerator2 : MonoBehaviour
                         if (plat.possibleToHoldObstacle[k])
                         {
                             int randdd = UnityEngine.Random.Range(0, 100);
-                            if (randdd < generator.globalObstacleChancePercent[(int)generator.DifficultyLevel] + i)
+                            if (randdd < generator.globalObstacleChancePercent[difficultyLevel] + i)
                             {
                                 int randObs = UnityEngine.Random.Range(0, 100);
                                 List<int> possibleobstacles = new List<int>();

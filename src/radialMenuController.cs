@@ -8,8 +8,8 @@ public class radialMenuController : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-        // With one button or none, the arrays stay null and setDepth fails.
-        if (buttons.Length > 1)
+        // With no buttons, the arrays stay null and setDepth fails.
+        if (buttons.Length > 0)
         {
             // The radius grows with the button count and shrinks as the button width grows.
             radius = (buttons.Length * 360f / ((float)buttons[0].width)) / Mathf.PI * 1.2f;
@@ -35,8 +35,8 @@ public class radialMenuController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// Raw mouse pixels are passed to WorldToViewportPoint, and the hit test uses that result.
-		Vector3 p = GetComponent<Camera>().WorldToViewportPoint(Input.mousePosition); 
+		// Mouse pixels are turned into viewport coordinates, and the hit test uses that result.
+		Vector3 p = GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition); 
 		Vector2 touchpos = new Vector2(p.x, p.y);
 
         
@@ -53,11 +53,12 @@ public class radialMenuController : MonoBehaviour
             // On press, the previous drag is folded into prevDelta so that the new drag starts
             // from zero.
             prevDelta += delta;
-			startpos =  GetComponent<Camera>().WorldToViewportPoint(Input.mousePosition); 
+			startpos =  GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition); 
 		}
 
 		if (Input.GetMouseButton (0) && inside == true) {
-			delta = startpos.x - GetComponent<Camera>().WorldToViewportPoint(Input.mousePosition).x;
+			// A drag across the whole view turns the menu once around.
+			delta = (startpos.x - GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition).x) * 360f;
 		}
 
 		if (Input.GetMouseButtonUp (0)) {

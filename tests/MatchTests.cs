@@ -65,6 +65,16 @@ public class MatchTests
     }
 
     [Fact]
+    public void MatchCourseTakesItsObstacleChanceFromTheMatchDifficulty()
+    {
+        TestScene.Start(mode: "MULTIPLAYER");
+        // Only the middle difficulty, the one the platform's average skill picks, lays obstacles.
+        UnityEngine.Object.FindObjectOfType<levelGenerator2>().generator.globalObstacleChancePercent = new int[] { -100, 100, -100 };
+        Run("wait 3");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Obstacle>(), o => o.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void SampleJumpsRebuildsItsLevelAndReportsTheScore()
     {
         TestScene.Start(sample: true);
@@ -78,6 +88,8 @@ public class MatchTests
         float x = player.position.x;
         Run("key Mouse0 down", "key Mouse0 up", "wait 0.2");
         Assert.True(player.position.x > x);
+        // The score is the distance flown, in hundredths.
+        Assert.InRange(ExampleGameController.Score, (player.position.x - 5) * 100 - 1, (player.position.x - 5) * 100 + 1);
 
         // Leaving the bounds rebuilds the level and puts the player back.
         GameObject block = GameObject.FindGameObjectsWithTag("GameController")[0];
@@ -85,6 +97,7 @@ public class MatchTests
         Assert.Equal(2 * 100, GameObject.FindGameObjectsWithTag("GameController").Length);
         Assert.Equal(new Vector3(5, 5, 0), player.position);
         // The score went to the platform.
+        Run("wait 1");
         Assert.Equal(ExampleGameController.Score, Nemesis.LastScore);
     }
 }

@@ -185,5 +185,20 @@ public class MenuTests
 
         Assert.Contains("labels: Best | 0 | Coins | 0 | Settings | Garage | Shop | Back", Run("show"));
         Assert.Equal("GUI_ngui_settingsButton", UICamera.selectedObject.name);
+
+        // Down the settings list, the rows below its clip scroll into view, and back up, the top.
+        Run("key Return down", "wait 0.1", "key Return up", "wait 1");
+        Transform list = GameObject.Find("settingsList").transform;
+        for (int i = 0; i < 4; i++)
+            Run("axis Vertical -1", "wait 0.1", "axis Vertical 0", "wait 0.1");
+        Run("wait 1");
+        Assert.Equal("GUI_ngui_settingsStatisticsButton", UICamera.selectedObject.name);
+        float below = -UICamera.selectedObject.transform.parent.localPosition.y - list.localPosition.y;
+        Assert.InRange(below, 0, 650 - 100);
+        for (int i = 0; i < 4; i++)
+            Run("axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 0.1");
+        Run("wait 1");
+        Assert.Equal("GUI_ngui_settingsMusicButton", UICamera.selectedObject.name);
+        Assert.Equal(0, list.localPosition.y, 0);
     }
 }

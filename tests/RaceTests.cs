@@ -152,6 +152,20 @@ public class RaceTests
         Assert.All(stack.GetComponentsInChildren<Rigidbody>(), body => Assert.False(body.isKinematic));
         Assert.NotEqual(places, Enumerable.Range(0, stack.childCount).Select(i => stack.GetChild(i).localPosition));
 
+        // Thrown far from the vehicle a barrel sleeps, and a hit wakes it to fall again.
+        Rigidbody thrown = null;
+        Assert.True(RunUntil(() => (thrown = stack.GetComponentsInChildren<Rigidbody>().FirstOrDefault(b => b.isKinematic)) != null, 5));
+        Input.SetKey(KeyCode.Space, true);
+        Assert.True(RunUntil(() => {
+            pc.transform.position = thrown.transform.position + new Vector3(1.6f, 0, 0);
+            return !thrown.isKinematic;
+        }, 1));
+        Input.SetKey(KeyCode.Space, false);
+        float rise = thrown.velocity.y;
+        Engine.Run(0.2f);
+        Assert.True(thrown.velocity.y < rise - 1);
+        gui.timecounter = gui.fullTimePerLevel;
+
         // Behind the camera the stack goes back to the pool with its barrels in place, and the
         // course takes it again.
         Assert.True(RunUntil(() => !stack.gameObject.activeSelf, 10));
@@ -210,6 +224,20 @@ public class RaceTests
         shield = pc.shield;
         pc.transform.position = door + Vector3.right;
         Assert.True(RunUntil(() => pc.shield < shield, 0.2f));
+
+        // A drone that sets the gate opening and is gone before it shuts leaves it to close, and
+        // the opener behind the doors opens them again. (On autopilot no other drone comes.)
+        pc.AutopilotMode = true;
+        drone.transform.position = gate.transform.position + 5 * Vector3.up;
+        Assert.True(RunUntil(() => gate.shouldOpen, 0.2f));
+        Object.Destroy(drone);
+        Assert.True(RunUntil(() => {
+            pc.transform.position = door + 2.5f * Vector3.right;
+            gui.timecounter = gui.fullTimePerLevel;
+            return !gate.shouldOpen;
+        }, 8));
+        pc.transform.position = gate.otherController.transform.position + 5 * Vector3.up;
+        Assert.True(RunUntil(() => gate.otherController.shouldOpen, 0.2f));
     }
 
     [Fact]

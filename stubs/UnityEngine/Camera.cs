@@ -35,5 +35,11 @@ namespace UnityEngine
             float y = local.y / (depth * halfHeight) * 0.5f + 0.5f;
             return new Vector3(x, y, local.z);
         }
+
+        // A screen pixel as x and y in 0..1 across the view; z is kept.
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
+        }
     }
 }
