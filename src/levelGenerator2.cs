@@ -26,11 +26,11 @@ public class levelGenerator2 : MonoBehaviour
         }
 
         public bool shouldGenerateNewLevel;
-        public levelGenerator2.Generator.difflevel DifficultyLevel;
+        public difflevel DifficultyLevel;
         public int[] globalObstacleChancePercent;
         public int[] globalDecalChancePercent;
-        public levelGenerator2.Generator.chTable[] chanceTable;
-        public levelGenerator2.Generator.chTable[] obstacleChanceTable;
+        public chTable[] chanceTable;
+        public chTable[] obstacleChanceTable;
     }
 
 
@@ -211,7 +211,7 @@ public class levelGenerator2 : MonoBehaviour
                             //yposition based on widths and posSigners
                             if (j > 0)
                             {
-                                actualPlatformYPos += (int)platformYPosSigner[i, j - 1] * platformYDelta;
+                                actualPlatformYPos += platformYPosSigner[i, j - 1] * platformYDelta;
                                 actualPlatformPosX -= platformWidths[levels[i, j - 1]];
                             }
                             // A wall is added at the first platform, and again whenever the
@@ -258,10 +258,10 @@ public class levelGenerator2 : MonoBehaviour
                         {
                             if (plat.possibleToHoldObstacle[k])
                             {
-                                int randdd = UnityEngine.Random.Range(0, 100);
+                                int randObsChance = UnityEngine.Random.Range(0, 100);
                                 // Obstacle chance rises by one percent per level index. Example: a
                                 // base of 20 gives 20% in level 0 and 25% in level 5.
-                                if (randdd < generator.globalObstacleChancePercent[(int)generator.DifficultyLevel] + i)
+                                if (randObsChance < generator.globalObstacleChancePercent[(int)generator.DifficultyLevel] + i)
                                 {
                                     int randObs = UnityEngine.Random.Range(0, 100);
                                     List<int> possibleobstacles = new List<int>();
@@ -474,10 +474,10 @@ public class levelGenerator2 : MonoBehaviour
             float totalwidth = 0;
             for (int j = 0; j < levels.GetLength(1); j++)
             {
-                Platform ppp = platforms[levels[i, j]].GetComponent<Platform>();
-                for (int k = 0; k < ppp.ElementWidths.Length; k++)
+                Platform plat = platforms[levels[i, j]].GetComponent<Platform>();
+                for (int k = 0; k < plat.ElementWidths.Length; k++)
                 {
-                    totalwidth += ppp.ElementWidths[k];
+                    totalwidth += plat.ElementWidths[k];
                 }
             }
             levelsWidth.Add(totalwidth);
@@ -549,7 +549,7 @@ public class levelGenerator2 : MonoBehaviour
                         //yposition based on widths and posSigners
                         if (j > 0)
                         {
-                            actualPlatformYPos += (int)platformYPosSigner[i, j - 1] * platformYDelta;
+                            actualPlatformYPos += platformYPosSigner[i, j - 1] * platformYDelta;
                             actualPlatformPosX -= platformWidths[levels[i, j - 1]];
                         }
                         if (j == 0 || activeWalls[activeWalls.Count-1].transform.position.x - 10f >= actualPlatformPosX)
@@ -589,8 +589,8 @@ public class levelGenerator2 : MonoBehaviour
                     {
                         if (plat.possibleToHoldObstacle[k])
                         {
-                            int randdd = UnityEngine.Random.Range(0, 100);
-                            if (randdd < generator.globalObstacleChancePercent[difficultyLevel] + i)
+                            int randObsChance = UnityEngine.Random.Range(0, 100);
+                            if (randObsChance < generator.globalObstacleChancePercent[difficultyLevel] + i)
                             {
                                 int randObs = UnityEngine.Random.Range(0, 100);
                                 List<int> possibleobstacles = new List<int>();
@@ -631,7 +631,7 @@ public class levelGenerator2 : MonoBehaviour
 
             if (i > 0)
             {
-                actualPlatformYPos += (int)platformYPosSigner[actualLevelIndex, i - 1] * platformYDelta;
+                actualPlatformYPos += platformYPosSigner[actualLevelIndex, i - 1] * platformYDelta;
                 actualPlatformPosX -= platformWidths[levels[actualLevelIndex, i - 1]];
             }
 
@@ -668,12 +668,12 @@ public class levelGenerator2 : MonoBehaviour
                     obstacle.SetActive(true);
                     obstacle.transform.position = elementObstaclePos;
                     activeObstacles.Add(obstacle);
-                    Obstacle temp = obstacle.GetComponent<Obstacle>();
-                    temp.lg = this;
+                    Obstacle obstacleScript = obstacle.GetComponent<Obstacle>();
+                    obstacleScript.lg = this;
 
-                    Vector3 pos = new Vector3(elementObstaclePos.x + temp.obstacleGateWayPos.x, elementObstaclePos.y + temp.obstacleGateWayPos.y, Constants.PlayerZPos);
+                    Vector3 pos = new Vector3(elementObstaclePos.x + obstacleScript.obstacleGateWayPos.x, elementObstaclePos.y + obstacleScript.obstacleGateWayPos.y, Constants.PlayerZPos);
                     activeGateWayPoses.Add(pos);
-                    activeGateWayHeights.Add(temp.gatewayHeight);
+                    activeGateWayHeights.Add(obstacleScript.gatewayHeight);
                 }
                 else
                 {
@@ -717,9 +717,7 @@ public class levelGenerator2 : MonoBehaviour
         // These counts are overwritten from the data, and the platform count comes from the first
         // level row. Shorter rows leave zeros.
         levelsCount[difficultyLevel] = jsonLevel.Count;
-        List<object> temp = (List<object>)jsonLevel[0];
-        platformsCount[difficultyLevel] = temp.Count;
-        temp = null;
+        platformsCount[difficultyLevel] = ((List<object>)jsonLevel[0]).Count;
 
         levels = new int[levelsCount[difficultyLevel], platformsCount[difficultyLevel]];
         level_obstacles = new int[levelsCount[difficultyLevel], platformsCount[difficultyLevel], 4];
@@ -734,10 +732,8 @@ public class levelGenerator2 : MonoBehaviour
             List<object> jsonLevelDecals = (List<object>)jsonDecals[i];
             for (int j = 0; j < jsonLine.Count; j++)
             {
-                long number = (long)jsonLine[j];
-                long yposnum = (long)jsonLevelYPosSigners[j];
-                levels[i, j] = (int)number;
-                platformYPosSigner[i, j] = (int)yposnum;
+                levels[i, j] = (int)(long)jsonLine[j];
+                platformYPosSigner[i, j] = (int)(long)jsonLevelYPosSigners[j];
 
                 List<object> jsonLevelLine = (List<object>)jsonLevelObstacles[j];
                 List<object> jsonLevelDecalLine = (List<object>)jsonLevelDecals[j];
@@ -745,10 +741,8 @@ public class levelGenerator2 : MonoBehaviour
                 // Obstacle and decal rows may have at most 4 slots.
                 for (int k = 0; k < jsonLevelLine.Count; k++)
                 {
-                    long obs = (long)jsonLevelLine[k];
-                    long decalNumber = (long)jsonLevelDecalLine[k];
-                    level_obstacles[i, j, k] = (int)obs;
-                    level_decals[i, j, k] = (int)decalNumber;
+                    level_obstacles[i, j, k] = (int)(long)jsonLevelLine[k];
+                    level_decals[i, j, k] = (int)(long)jsonLevelDecalLine[k];
                 }
             }
         }
@@ -762,7 +756,7 @@ public class levelGenerator2 : MonoBehaviour
 
             if (i > 0)
             {
-                actualPlatformYPos += (int)platformYPosSigner[actualLevelIndex, i - 1] * platformYDelta;
+                actualPlatformYPos += platformYPosSigner[actualLevelIndex, i - 1] * platformYDelta;
                 actualPlatformPosX -= platformWidths[levels[actualLevelIndex, i - 1]];
             }
 
@@ -907,25 +901,25 @@ public class levelGenerator2 : MonoBehaviour
                 go.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
             }
 
-            GameObject go2 = null;
+            GameObject platform = null;
             if (i == 0 || i == bossLevelPlatformsLength - 1)
             {
-                go2 = platformPooler.getPooledObject(8);
-                go2.transform.position = new Vector3(actualPlatformPosX, actualPlatformYPos, 0f);
-                go2.SetActive(true);
+                platform = platformPooler.getPooledObject(8);
+                platform.transform.position = new Vector3(actualPlatformPosX, actualPlatformYPos, 0f);
+                platform.SetActive(true);
                 actualPlatformPosX -= 2.5f;
             }
             else
             {
-                go2 = platformPooler.getPooledObject(0);
-                go2.transform.position = new Vector3(actualPlatformPosX, actualPlatformYPos, 0f);
-                go2.SetActive(true);
+                platform = platformPooler.getPooledObject(0);
+                platform.transform.position = new Vector3(actualPlatformPosX, actualPlatformYPos, 0f);
+                platform.SetActive(true);
                 actualPlatformPosX -= platformWidths[0];
             }
 
-            if (go2 != null)
+            if (platform != null)
             {
-                Platform plat = go2.GetComponent<Platform>();
+                Platform plat = platform.GetComponent<Platform>();
                 for (int j = 0; j < plat.Elements.Length; j++)
                 {
                     Vector3 pos = new Vector3(plat.Elements[j].transform.position.x + plat.gateWayPoses[j].x, plat.Elements[j].transform.position.y + plat.gateWayPoses[j].y + RandomArrayGateWayPoses[getNextGateWayPosIndex()], Constants.PlayerZPos);
@@ -1004,7 +998,7 @@ public class levelGenerator2 : MonoBehaviour
                     // Height is cumulative. Each platform sits the previous platform's signer
                     // times platformYDelta above or below it. Example: signers 1, 0, -1 give
                     // offsets of +1.944, +1.944, 0.
-                    actualPlatformYPos += (int)platformYPosSigner[actualLevelIndex, actualPlatformIndex - 1] * platformYDelta;
+                    actualPlatformYPos += platformYPosSigner[actualLevelIndex, actualPlatformIndex - 1] * platformYDelta;
                 }
                 else
                 {
@@ -1013,13 +1007,13 @@ public class levelGenerator2 : MonoBehaviour
                     // so the course keeps looping seamlessly.
                     if (actualLevelIndex > 0)
                     {
-                        actualPlatformYPos += (int)platformYPosSigner[actualLevelIndex - 1, platformsCount[difficultyLevel] - 1] * platformYDelta;
+                        actualPlatformYPos += platformYPosSigner[actualLevelIndex - 1, platformsCount[difficultyLevel] - 1] * platformYDelta;
                     }
                     else
                     {
                         // This wrap relies on levelsCount and platformsCount for difficultyLevel
                         // matching the dimensions of levels.
-                        actualPlatformYPos += (int)platformYPosSigner[levelsCount[difficultyLevel]  - 1, platformsCount[difficultyLevel] - 1] * platformYDelta;
+                        actualPlatformYPos += platformYPosSigner[levelsCount[difficultyLevel]  - 1, platformsCount[difficultyLevel] - 1] * platformYDelta;
                     }
                 }
 
@@ -1057,25 +1051,25 @@ public class levelGenerator2 : MonoBehaviour
 				// and the last piece restarts it.
 				if (actualBossLevelPlatformCount == 0)
                 {
-                    GameObject obj2 = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
-                    obj2.GetComponent<bossFightTriggerController>().isOnTrigger = false;
-                    obj2.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
+                    GameObject trigger = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
+                    trigger.GetComponent<bossFightTriggerController>().isOnTrigger = false;
+                    trigger.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
                 }
                 if (actualBossLevelPlatformCount == 1)
                 {
-                    GameObject go2 = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
-                    go2.GetComponent<bossFightTriggerController>().isOnTrigger = true;
-                    go2.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
+                    GameObject trigger = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
+                    trigger.GetComponent<bossFightTriggerController>().isOnTrigger = true;
+                    trigger.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
 
                 }
                 if (actualBossLevelPlatformCount == bossLevelPlatformsLength - 1)
                 {
-                    GameObject obj2 = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
-                    obj2.GetComponent<bossFightTriggerController>().isOnTrigger = false;
-                    obj2.GetComponent<bossFightTriggerController>().isLevelTimerStopped = false;
+                    GameObject trigger = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
+                    trigger.GetComponent<bossFightTriggerController>().isOnTrigger = false;
+                    trigger.GetComponent<bossFightTriggerController>().isLevelTimerStopped = false;
 
-                    GameObject go2 = (GameObject)Instantiate(checkpointTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
-                    go2.GetComponent<checkpointTriggerController>().checkPoint = actualLevelIndex;
+                    GameObject CPTrigger = (GameObject)Instantiate(checkpointTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
+                    CPTrigger.GetComponent<checkpointTriggerController>().checkPoint = actualLevelIndex;
 
                     GameObject obj = (GameObject)Instantiate(LevelText, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
                     TextMesh tm = obj.transform.FindChild("Level").GetComponent<TextMesh>();
@@ -1084,9 +1078,9 @@ public class levelGenerator2 : MonoBehaviour
                 }
                 if (actualBossLevelPlatformCount == bossLevelPlatformsLength - 2)
                 {
-                    GameObject go2 = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
-                    go2.GetComponent<bossFightTriggerController>().isOnTrigger = true;
-                    go2.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
+                    GameObject trigger = (GameObject)Instantiate(BossFightTrigger, new Vector3(actualPlatformPosX, actualPlatformYPos, 0f), Quaternion.identity);
+                    trigger.GetComponent<bossFightTriggerController>().isOnTrigger = true;
+                    trigger.GetComponent<bossFightTriggerController>().isLevelTimerStopped = true;
                 }
 
                 // The entry and exit pieces use pool type 8, which advances 2.5 units. The pieces
@@ -1164,15 +1158,15 @@ public class levelGenerator2 : MonoBehaviour
                         obstacle.SetActive(true);
                         obstacle.transform.position = elementObstaclePos;
                         activeObstacles.Add(obstacle);
-                        Obstacle temp = obstacle.GetComponent<Obstacle>();
-                        temp.lg = this;
+                        Obstacle obstacleScript = obstacle.GetComponent<Obstacle>();
+                        obstacleScript.lg = this;
                         // Pooled obstacles keep their state from earlier use, so they are reset
                         // each time they are reused.
-                        temp.reset();
+                        obstacleScript.reset();
 
-                        Vector3 pos = new Vector3(elementObstaclePos.x + temp.obstacleGateWayPos.x, elementObstaclePos.y + temp.obstacleGateWayPos.y, Constants.PlayerZPos);
+                        Vector3 pos = new Vector3(elementObstaclePos.x + obstacleScript.obstacleGateWayPos.x, elementObstaclePos.y + obstacleScript.obstacleGateWayPos.y, Constants.PlayerZPos);
                         activeGateWayPoses.Add(pos);
-                        activeGateWayHeights.Add(temp.gatewayHeight);
+                        activeGateWayHeights.Add(obstacleScript.gatewayHeight);
                     }
                     else
                     {
@@ -1193,14 +1187,13 @@ public class levelGenerator2 : MonoBehaviour
                             float delta = 1.0f / coinNum[difficultyLevel];
 
 
-                            Vector3 sp = new Vector3(p0.x - p2.x, p0.y - p2.y, 0f);
-                            Vector3 prevtan = new Vector3(-prevTangent.x, -prevTangent.y, 0f);
-                            Vector3 startTan = prevtan;
-                            // Dividing by sp.x scales the chord from p0 to p2 so its x part is 1.
+                            Vector3 chord = new Vector3(p0.x - p2.x, p0.y - p2.y, 0f);
+                            Vector3 startTan = new Vector3(-prevTangent.x, -prevTangent.y, 0f);
+                            // Dividing by chord.x scales the chord from p0 to p2 so its x part is 1.
                             // The next segment's start tangent is this value negated, which keeps
                             // coin arcs joined smoothly from one pair of gateways to the next. If
                             // p0.x equals p2.x this divides by zero.
-                            Vector3 end = sp / sp.x;
+                            Vector3 end = chord / chord.x;
                             prevTangent = end;
 
                             // Coins are only strung across elements whose previous slot can't hold
@@ -1214,7 +1207,7 @@ public class levelGenerator2 : MonoBehaviour
                                     // always lands exactly on p1 and none lands on p0. Example:
                                     // coinNum 4 gives t = 0.25, 0.5, 0.75 and 1.0.
                                     Vector3 coinPos = bezier.GetPointAtTime((k + 1) * delta);
-                                    GameObject tempo = (GameObject)Instantiate(coin, coinPos, Quaternion.identity);
+                                    Instantiate(coin, coinPos, Quaternion.identity);
                                 }
                             }
                         }
@@ -1224,9 +1217,7 @@ public class levelGenerator2 : MonoBehaviour
                     if (level_decals[actualLevelIndex, actualPlatformIndex, j] > -1 && actualPlatformIndex > 2)
                     {
                         Vector3 elementPos = new Vector3(plat.Elements[j].transform.position.x - 1.25f, plat.Elements[j].transform.position.y + 4.3f, plat.Elements[j].transform.position.z);
-                        bool wasPasseduraveventWall = false;
-                        wasPasseduraveventWall = isObjectPosOnBrickWall(elementPos.x);
-                        if (wasPasseduraveventWall)
+                        if (isObjectPosOnBrickWall(elementPos.x))
                         {
                             GameObject decal1 = (GameObject)Instantiate(vent, elementPos, Quaternion.identity);
                             activeDecals.Add(decal1);
@@ -1268,10 +1259,10 @@ public class levelGenerator2 : MonoBehaviour
             if (levelTitleIsHere || actualPlatformIndex == 0 || actualPlatformIndex + 1 > levels.GetLength(1) - 1)
             {
                 go = (GameObject)Instantiate(walls[0], new Vector3(activeWalls[activeWalls.Count - 1].transform.position.x - 10f, actualPlatformYPos, 0f), Quaternion.identity);
-                GameObject go2 = (GameObject)Instantiate(walls[0], new Vector3(activeWalls[activeWalls.Count - 1].transform.position.x, activeWalls[activeWalls.Count - 1].transform.position.y, 0f), Quaternion.identity);
+                GameObject plainWall = (GameObject)Instantiate(walls[0], new Vector3(activeWalls[activeWalls.Count - 1].transform.position.x, activeWalls[activeWalls.Count - 1].transform.position.y, 0f), Quaternion.identity);
                 Destroy(activeWalls[activeWalls.Count - 1]);
                 activeWalls.RemoveAt(activeWalls.Count - 1);
-                activeWalls.Add(go2);
+                activeWalls.Add(plainWall);
             }
             else
             {
@@ -1458,16 +1449,16 @@ public class levelGenerator2 : MonoBehaviour
                 {
                     // An obstacle is only recycled once every child, measured at root x plus its
                     // local x, is past the cull line. Wide obstacles stay until fully off screen.
-                    int isFarFromCamera = 0;
+                    int farChildren = 0;
                     for (int i = 0; i < activeObstacles[0].transform.childCount; i++)
                     {
                         Transform element = activeObstacles[0].transform.GetChild(i).transform;
                         if ((activeObstacles[0].transform.position.x + element.localPosition.x) > this.transform.position.x + destructorDistance)
                         {
-                            isFarFromCamera++;
+                            farChildren++;
                         }
                     }
-                    if (isFarFromCamera == activeObstacles[0].transform.childCount)
+                    if (farChildren == activeObstacles[0].transform.childCount)
                     {
                         activeObstacles[0].SetActive(false);
                         activeObstacles.RemoveAt(0);
@@ -1557,14 +1548,13 @@ public class levelGenerator2 : MonoBehaviour
 
                 Vector3 p2 = new Vector3(activeGateWayPoses[i + 2].x, activeGateWayPoses[i + 2].y, Constants.cameraZPos);
 
-                Vector3 sp = new Vector3(startPos.x - p2.x, startPos.y - p2.y, 0f);
-                Vector3 prevtan = new Vector3(-cameraSplinePrevTangent.x, -cameraSplinePrevTangent.y, 0f);
-                startTangent = prevtan;
+                Vector3 chord = new Vector3(startPos.x - p2.x, startPos.y - p2.y, 0f);
+                startTangent = new Vector3(-cameraSplinePrevTangent.x, -cameraSplinePrevTangent.y, 0f);
 
                 // Same chord-normalising trick as the coin arcs. The end tangent has unit x, and
                 // it is stored negated as the next segment's start tangent so camera segments join
                 // without a kink.
-                endTangent = sp / sp.x;
+                endTangent = chord / chord.x;
                 cameraSplinePrevTangent = endTangent;
 
                 break;
