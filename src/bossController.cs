@@ -66,7 +66,7 @@ public class bossController : MonoBehaviour {
 	public AudioClip[] attackSFX;
 	public AudioClip ahhhh;
 
-	bool firstSigh = true;
+	bool firstSight = true;
 
 	public AudioClip explosionsfx;
 	public AudioClip laughing;
@@ -102,7 +102,7 @@ public class bossController : MonoBehaviour {
 		hurtsfxTimer = 0;
 		speechGapTimer = 5;
 		
-		animator = GetComponent(typeof(Animator)) as Animator;
+		animator = GetComponent<Animator>();
 		
 		// Difficulty level indexes the boss health table, so it must be a valid index into
 		// Constants.bossHealths.
@@ -255,7 +255,7 @@ public class bossController : MonoBehaviour {
 		// Passive bosses skip both the health bar and crash(), so they can never explode here.
 		if(health > 0 && isPassive == false)
 		{
-			GUITexture background = healthBar.transform.GetChild(0).GetComponent(typeof (GUITexture)) as GUITexture;
+			GUITexture background = healthBar.transform.GetChild(0).GetComponent<GUITexture>();
 			
 			if(player != null)
 			{
@@ -514,18 +514,18 @@ public class bossController : MonoBehaviour {
 	/// Passing true makes the limbs kinematic and frozen and keeps the animator running; passing
 	/// false hands the limbs to physics.
 	/// </summary>
-	public void toggleRigidbodies(bool a)
+	public void toggleRigidbodies(bool kinematic)
 	{
 		for(int i=0; i<rigidBodies.Length; i++)
 		{
-			rigidBodies[i].isKinematic = a;
+			rigidBodies[i].isKinematic = kinematic;
 			
-			if(a==true)
+			if(kinematic==true)
 				rigidBodies[i].constraints = RigidbodyConstraints.FreezeAll;
 			else
 				rigidBodies[i].constraints = RigidbodyConstraints.None;
 		}
-		animator.enabled = a;
+		animator.enabled = kinematic;
 	}
 	
 	public void changeShootingMode()
@@ -542,9 +542,9 @@ public class bossController : MonoBehaviour {
 		if(health > 0)
 		{
 			
-			if(firstSigh)
+			if(firstSight)
 			{
-				firstSigh = false;
+				firstSight = false;
 				AddClipToQueue(recognizeSFX[TimeBasedRandomGenerator.getRandom(0,recognizeSFX.Length)],true);
 			}
 			
@@ -693,12 +693,12 @@ public class bossController : MonoBehaviour {
 		
 		for(int i=0; i<rigidBodies.Length; i++)
 		{
-			GameObject a = rigidBodies[i].gameObject;
+			GameObject limb = rigidBodies[i].gameObject;
 			rigidBodies[i].useGravity = true;
-			if(a.GetComponent<CharacterJoint>())
-				a.GetComponent<CharacterJoint>().breakForce = 200;
+			if(limb.GetComponent<CharacterJoint>())
+				limb.GetComponent<CharacterJoint>().breakForce = 200;
 			// Limbs are unparented so they fly apart separately instead of following the root.
-			a.transform.parent = null;
+			limb.transform.parent = null;
 		}
 		
 		Collider[] colliders = Physics.OverlapSphere(explosionPos, ex_radius);

@@ -44,12 +44,12 @@ public class bossGunController : MonoBehaviour {
 		gunFullHealth = Constants.bossGunHealth[ProfileManager.DifficultyLevel];
 		gunHealth = gunFullHealth;
 		
-		rb = GetComponent(typeof(Rigidbody)) as Rigidbody;
-		trailerrb = trailer.GetComponent(typeof(Rigidbody)) as Rigidbody;
+		rb = GetComponent<Rigidbody>();
+		trailerrb = trailer.GetComponent<Rigidbody>();
 		
-		self_collider = GetComponent(typeof(MeshCollider)) as MeshCollider;
-		trailer_collider = trailer.GetComponent(typeof(MeshCollider)) as MeshCollider;
-		machineGunCollider = machineGunPipes.GetComponent(typeof(CapsuleCollider)) as CapsuleCollider;
+		self_collider = GetComponent<MeshCollider>();
+		trailer_collider = trailer.GetComponent<MeshCollider>();
+		machineGunCollider = machineGunPipes.GetComponent<CapsuleCollider>();
 		
 		
 		shouldplaysound = ProfileManager.ShouldPlaySound();

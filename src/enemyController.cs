@@ -42,7 +42,7 @@ public class enemyController : MonoBehaviour {
 	private ObjectPooler bulletpool;
 	private bool hurted = false;
 	private float hurtTimer = 0.3f;
-	Bezier bp;
+	Bezier bezier;
 	public AudioClip[] hurtSfx;
 	public AudioClip[] playerDied;
 	private bool isPlayerDiedSfxPlayed;
@@ -106,7 +106,7 @@ public class enemyController : MonoBehaviour {
 		}
 		if (! isCrashing) {
 			if (healthBar != null) {
-				(healthBar as GUITexture).transform.position = Vector3.Lerp ((healthBar as GUITexture).transform.position, Camera.main.WorldToViewportPoint (transform.position + healthBarOffset), Time.deltaTime * 10);
+				healthBar.transform.position = Vector3.Lerp (healthBar.transform.position, Camera.main.WorldToViewportPoint (transform.position + healthBarOffset), Time.deltaTime * 10);
 			}
 
 			// A new curve segment is built only when the timer has wrapped back to zero.
@@ -166,10 +166,10 @@ public class enemyController : MonoBehaviour {
 				// At baseSpeed 2.5 the timer gains 1 per second, so one curve segment takes about
 				// a second.
 				timer += Time.deltaTime * baseSpeed / 2.5f;
-				Vector3 bexierpos = bp.GetPointAtTime (timer);
-				if (!float.IsNaN (bexierpos.x)) {
+				Vector3 bezierPos = bezier.GetPointAtTime (timer);
+				if (!float.IsNaN (bezierPos.x)) {
 					if (nextPos.x < transform.position.x) {
-						transform.position = bexierpos;
+						transform.position = bezierPos;
 					}
 				}
 				if ( Sfx_prop.isPlaying) {
@@ -189,7 +189,7 @@ public class enemyController : MonoBehaviour {
 				}
 				transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.Euler (Quaternion.LookRotation (nextPos - transform.position).eulerAngles.x, -90f, 0), Time.deltaTime * 5);
 				if (healthBar != null) {
-					(healthBar as GUITexture).color = Color.Lerp (new Color(0f,1f,0f), new Color(1f,0f,0f), 1 - 1 / (maxhealth + maxshield) * (health + shield));
+					healthBar.color = Color.Lerp (new Color(0f,1f,0f), new Color(1f,0f,0f), 1 - 1 / (maxhealth + maxshield) * (health + shield));
 				}
 				// Fires only while the player is behind, alive, within 10 units, and this drone
 				// still has health.
@@ -270,26 +270,25 @@ public class enemyController : MonoBehaviour {
 						this.startPos = this.nextPos;
 						// gheight must line up index by index with gpos.
 						float rand = TimeBasedRandomGenerator.getRandom(-1 * (gheight[i] / 2f), (gheight[i] / 2f));
-						float prevrand = gpos[i].y + rand - transform.position.y;
+						float dy = gpos[i].y + rand - transform.position.y;
 						// An offset that would move the drone more than 0.5 units vertically is
 						// dropped, keeping the path near the current height.
-						if (Mathf.Abs(prevrand) > 0.5f) {
+						if (Mathf.Abs(dy) > 0.5f) {
 							rand = 0;
 						}
 						this.nextPos = new Vector3(gpos[i].x,gpos[i].y + rand,gpos[i].z);
-						Vector3 nextagatawaypsoition = nextPos;
+						Vector3 nextGateWayPos = nextPos;
 						if (i+1 <= gpos.Count-1) {
-							nextagatawaypsoition = gpos[i+1];
+							nextGateWayPos = gpos[i+1];
 						}
-						Vector3 tangent = new Vector3(startPos.x - nextagatawaypsoition.x, startPos.y - nextagatawaypsoition.y,0);
+						Vector3 tangent = new Vector3(startPos.x - nextGateWayPos.x, startPos.y - nextGateWayPos.y,0);
 						// шобы направление первой координаты встердечь второй кривой было по направлению последней кривой
-						Vector3 ttt = new Vector3(-1 * prevTangent.x,-1 * prevTangent.y,0);
-						Vector3 ttt2 = ttt;
+						Vector3 startTangent = new Vector3(-1 * prevTangent.x,-1 * prevTangent.y,0);
 						// Dividing by x scales the handle to x of 1; a zero x gives NaN points,
 						// which the movement step skips.
-						Vector3 ttt3 = tangent / tangent.x;
-						prevTangent = ttt3;
-						bp = new Bezier (startPos, ttt2, ttt3, nextPos);
+						Vector3 endTangent = tangent / tangent.x;
+						prevTangent = endTangent;
+						bezier = new Bezier (startPos, startTangent, endTangent, nextPos);
 					}
 				}
 			}
@@ -297,7 +296,7 @@ public class enemyController : MonoBehaviour {
 	}
 
 	Vector3 findClosestGateWayToTheCam() {
-		Vector3 rslt = this.transform.position;
+		Vector3 result = this.transform.position;
 		List<Vector3> gpos = levelgenerator.activeGateWayPoses;
 		List<float> gheight = levelgenerator.activeGateWayHeights;
 		if (gpos != null) {
@@ -306,15 +305,15 @@ public class enemyController : MonoBehaviour {
 					// spawns off screen.
 					if (gpos[i].x  > Camera.main.transform.position.x + 10) {
 					float rand = TimeBasedRandomGenerator.getRandom(-1 * (gheight[i]/2f), (gheight[i]/2f));
-						float prevrand = gpos[i].y + rand - transform.position.y;
-						if (Mathf.Abs(prevrand) > 1) {
+						float dy = gpos[i].y + rand - transform.position.y;
+						if (Mathf.Abs(dy) > 1) {
 							rand = 0;
 						}
-						rslt =  new Vector3(gpos[i].x,gpos[i].y + rand,gpos[i].z);
+						result =  new Vector3(gpos[i].x,gpos[i].y + rand,gpos[i].z);
 				}
 			}
 		}
-		return rslt;
+		return result;
 	}
 	
 
@@ -368,7 +367,7 @@ public class enemyController : MonoBehaviour {
 
 	public void updateHealthBar() {
 		if ( healthBar != null) {
-		((GUITexture)healthBar).pixelInset = new Rect(-25, 0, (50 / (maxshield + maxhealth)) * (shield + health), 5);
+		healthBar.pixelInset = new Rect(-25, 0, (50 / (maxshield + maxhealth)) * (shield + health), 5);
 		}
 	}
 
