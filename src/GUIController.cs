@@ -180,7 +180,7 @@ public class GUIController : MonoBehaviour{
 
     coinLabel = GUI_ngui_coins.transform.FindChild("coinText").GetComponent<UILabel>();
 
-    float w = (float)Screen.width / 1920f;
+    float w = Screen.width / 1920f;
     HUD_pauseMenuBg.GetComponent<BoxCollider2D>().enabled = false;
     HUD_pauseMenuBg.color = new Color32(255, 255, 255, 0);
     if (Constants.FUNBOX) {
@@ -377,8 +377,7 @@ public class GUIController : MonoBehaviour{
   private bool isTablet() {
     // Counts the screen as a tablet when its diagonal is over 6.7 inches, measured as the pixel
     // diagonal over dpi.
-    float calc = Mathf.Sqrt (Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi;
-    return calc > 6.7f;
+    return Mathf.Sqrt (Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi > 6.7f;
   }
 
   public int numOfScreenPulse;
@@ -681,9 +680,7 @@ public class GUIController : MonoBehaviour{
   }
 
   bool shouldEnableQuitButton() {
-    bool showbutton = false;
-    showbutton = true;
-    return showbutton;
+    return true;
   }
 
   public void setEndscreen()
@@ -1409,7 +1406,7 @@ public class GUIController : MonoBehaviour{
 
     // Converts screen pixels to the 1920x1080 UI space with the origin at the centre. On a 960x540
     // screen, the pixel (960,540) maps to (960,540) after centring and scaling by 2.
-    Vector2 scale = new Vector2(1920f / (float)Screen.width, 1080f / (float)Screen.height);
+    Vector2 scale = new Vector2(1920f / Screen.width, 1080f / Screen.height);
 
     pos = new Vector3((pos.x - Screen.width / 2f) * scale.x, (pos.y - Screen.height / 2f) * scale.y, 0);
     touchpos = new Vector3((touchpos.x - Screen.width / 2f) * scale.x, (touchpos.y - Screen.height / 2f) * scale.y, 0);

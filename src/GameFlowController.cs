@@ -107,8 +107,8 @@ public class GameFlowController : MonoBehaviour {
         this.buttons = new List<GameObject>();
         this.defaultSelectedButton = null;
         
-        // Cells are 1742.3837 / 5 = 348.48 units, so scrolltoOffset starts at 174.24. Line 228
-        // reads that start value as "not yet moved".
+        // Cells are 1742.3837 / 5 = 348.48 units, so scrolltoOffset starts at 174.24. The locked
+        // checkpoint branch reads that start value as "not yet moved".
         this.scrollWidth = 1742.3837f;
         this.grid.cellWidth = this.grid.cellHeight = this.scrollWidth / 5f;
         

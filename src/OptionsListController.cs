@@ -44,22 +44,22 @@ public class OptionsListController : MonoBehaviour {
                 selectedObject = optiontriggers[0].gameObject;
             }
             
-            // trystart is how far the selected row lies below the panel top, after the panel's
+            // rowOffset is how far the selected row lies below the panel top, after the panel's
             // current scroll.
-            float trystart = Mathf.Abs(selectedObject.transform.parent.transform.localPosition.y) - this.scrollView.transform.localPosition.y;
+            float rowOffset = Mathf.Abs(selectedObject.transform.parent.transform.localPosition.y) - this.scrollView.transform.localPosition.y;
             
             // Visible means the row fits fully inside the panel: above 0 and its bottom below
             // scrollView.height.
-            bool visibletostart = trystart > 0f && trystart + optiontriggers[0].height < scrollView.height;
+            bool isVisible = rowOffset > 0f && rowOffset + optiontriggers[0].height < scrollView.height;
             // The back button never triggers scrolling.
-            if (!visibletostart && selectedObject != this.backbutton) {
+            if (!isVisible && selectedObject != this.backbutton) {
                 float yoffset = 0;
-                if (trystart <= 0f) {
-                    yoffset = trystart;
+                if (rowOffset <= 0f) {
+                    yoffset = rowOffset;
                 } else {
-                    // Below the view, for example height 500, trigger 100 and trystart 550 give
+                    // Below the view, for example height 500, trigger 100 and rowOffset 550 give
                     // 550 - 500 + 100 = 150.
-                    yoffset = (trystart - this.scrollView.height) + optiontriggers[0].height;
+                    yoffset = (rowOffset - this.scrollView.height) + optiontriggers[0].height;
                 }
                 // yoffset is how much further to scroll, so the spring's target is the panel's
                 // current position plus yoffset.

@@ -3,8 +3,8 @@ using UnityEngine;
 public class optionsController : MonoBehaviour {
 
     public GameObject check;
-    public optionsController.TriggerType triggerType;
-    private bool isRunnunig = false;
+    public TriggerType triggerType;
+    private bool isRunning = false;
 
     public void updateChecks()
     {

@@ -4,7 +4,7 @@ public class optionsSliderController : MonoBehaviour {
     private UISlider slider;
     public GameObject thumb;
     public UILabel label;
-    public optionsSliderController.ModeType Type;
+    public ModeType Type;
 
     // Use this for initialization
     void Start () {

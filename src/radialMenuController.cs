@@ -12,9 +12,9 @@ public class radialMenuController : MonoBehaviour
         if (buttons.Length > 0)
         {
             // The radius grows with the button count and shrinks as the button width grows.
-            radius = (buttons.Length * 360f / ((float)buttons[0].width)) / Mathf.PI * 1.2f;
+            radius = (buttons.Length * 360f / buttons[0].width) / Mathf.PI * 1.2f;
 
-            buttonDistanceDegree = 360f / ((float)buttons.Length);
+            buttonDistanceDegree = 360f / buttons.Length;
 
             Debug.Log("degree: " + buttonDistanceDegree);
 
@@ -76,7 +76,7 @@ public class radialMenuController : MonoBehaviour
         for (int i = 0; i < buttons.Length; i++)
         {
             // Each button sits at an equal angular step, offset by the accumulated rotation.
-            angle =   (360f / ((float)buttons.Length) * i + (prevDelta + delta)) * Mathf.Deg2Rad;
+            angle =   (360f / buttons.Length * i + (prevDelta + delta)) * Mathf.Deg2Rad;
 
             float xpos = radius * Mathf.Sin(angle);
             float ypos = radius * Mathf.Cos(angle);
@@ -131,7 +131,7 @@ public class radialMenuController : MonoBehaviour
             buttons[distanceindex[i]].depth = depth;
             buttons[distanceindex[i]].transform.FindChild("Label").GetComponent<UILabel>().depth = depth + 1;
             // Only the button nearest the camera can be clicked.
-            buttons[distanceindex[i]].gameObject.GetComponent<UIButton>().isEnabled = i == 0 ? true : false;
+            buttons[distanceindex[i]].gameObject.GetComponent<UIButton>().isEnabled = i == 0;
         }
     }
 }

@@ -8,8 +8,8 @@ public class settingsController : MonoBehaviour {
     void OnEnable()
     {
         // Any positive saved value counts as on.
-        musicCheck.SetActive(ProfileManager.PlayerMusic > 0 ? true : false);
-        sfxCheck.SetActive(ProfileManager.PlayerSound > 0 ? true : false);
+        musicCheck.SetActive(ProfileManager.PlayerMusic > 0);
+        sfxCheck.SetActive(ProfileManager.PlayerSound > 0);
         shadowCheck.SetActive(ProfileManager.GFXShadow);
     }
 }
