@@ -24,9 +24,9 @@ public class ExampleLevelGenerator : MonoBehaviour {
 	public void GenerateLevel(){
 		// Everything tagged GameController is destroyed here, so a rebuild only clears blocks that
 		// carry that tag.
-		GameObject[] temp = GameObject.FindGameObjectsWithTag("GameController");
+		GameObject[] blocks = GameObject.FindGameObjectsWithTag("GameController");
 		
-		foreach (GameObject go in temp) {
+		foreach (GameObject go in blocks) {
 			Destroy(go);	
 		}
 		

@@ -52,7 +52,7 @@ public class ExampleplayerController : MonoBehaviour {
 	        // compute distance
 			if (transform.position.x - prevPos > 0) {
 				greatestDistance += transform.position.x - prevPos;
-                ExampleGameController.Score = (int) (Mathf.RoundToInt(greatestDistance * 100)); 
+                ExampleGameController.Score = Mathf.RoundToInt(greatestDistance * 100); 
 			}
 		    prevPos = transform.position.x; 		
 		}

@@ -28,7 +28,7 @@ public class shieldIconCollusion : MonoBehaviour {
                 if (pContr != null && pContr.shield < pContr.fullshield && pContr.health > 0)
                 {
                     // The player gains 20% of full shield, for example 30 when fullshield is 150.
-                    float x = (pContr.fullshield / 100f) * 20f;
+                    float delta = (pContr.fullshield / 100f) * 20f;
                     // The popup text is shown once, and never during a boss fight.
                     if (wasTextShowed == false && levelGenerator2.isBossFight == false)
                     {
@@ -37,14 +37,14 @@ public class shieldIconCollusion : MonoBehaviour {
                         btext.GetComponent<poweruptextController>().startColor = new Color(1f, 1f, 1f);
                         btext.GetComponent<poweruptextController>().endColor = new Color(0.92f, 0.77f, 0.13f);
 
-                        btext.GetComponent<TextMesh>().text = "shield +" + Mathf.RoundToInt(x);
+                        btext.GetComponent<TextMesh>().text = "shield +" + Mathf.RoundToInt(delta);
                     }
                     // The pickup sound is flagged only when the full amount fits; a capped top-up
                     // clears the flag.
-                    if (pContr.shield + x <= pContr.fullshield)
+                    if (pContr.shield + delta <= pContr.fullshield)
                     {
                         sfx.shouldplayPickupSfx = true;
-                        pContr.shield += x;
+                        pContr.shield += delta;
                     }
                     else
                     {
@@ -62,10 +62,10 @@ public class shieldIconCollusion : MonoBehaviour {
                 enemyController eContr = collider.gameObject.GetComponent<enemyController>();
                 if (eContr != null && eContr.health > 0)
                 {
-                    float x = (eContr.maxshield / 100f) * 10f;
-                    if (eContr.shield + x <= eContr.maxshield)
+                    float delta = (eContr.maxshield / 100f) * 10f;
+                    if (eContr.shield + delta <= eContr.maxshield)
                     {
-                        eContr.shield += x;
+                        eContr.shield += delta;
                     }
                     else
                     {
