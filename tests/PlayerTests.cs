@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestScene;
 
-// The race (issue 7), its end screen and the checkpoint grid (issue 8), played through the start's commands.
+// The race, its end screen and the checkpoint grid, played through the start's commands.
 public class PlayerTests
 {
     public PlayerTests()

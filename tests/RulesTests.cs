@@ -5,7 +5,7 @@ using Xunit;
 using static TestScene;
 using Object = UnityEngine.Object;
 
-// The rules the race rests on (issue 6), through the scripts that use them.
+// The rules the race rests on, through the scripts that use them.
 public class RulesTests
 {
     static AudioSource[] CoinSounds()
