@@ -4,9 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The player's vehicle. It drives along the course toward -x once the race has started, is
 /// steered up and down by a touch drag or the Vertical axis (dragged or pushed back, it brakes;
-/// forward, it goes past maxSpeed),
-/// fires pooled bullets (ObjectPooler on this object) from the fire button or the Space key, and
-/// reports damage, death and checkpoints.
+/// forward, it goes past maxSpeed), fires pooled bullets (ObjectPooler on this object) from the
+/// fire button or the Space key, and reports damage, death and checkpoints.
 /// </summary>
 public class PlayerController : MonoBehaviour {
 
