@@ -577,10 +577,11 @@ public class RaceScene
     bossGunController MachineGun(GameObject body, bossController boss)
     {
         // It turns on the body, which does not pitch with the head, about its own x axis, and
-        // fires backward along its own forward axis; at rest it lies level. Its pipes run along
+        // fires backward along its own forward axis; at rest it points down. Its pipes run along
         // a line 0.6 off its pivot (pipeEnd marks the foot of that offset), and the aim it works
         // out from that distance puts the line through a player level with the pivot (the head).
         GameObject go = Child(body, "machineGun", new Vector3(0f, 1f, 0f));
+        go.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
         Body(go, true);
         Mesh(go, new Vector3(0.4f, 0.4f, 1f));
         Pool(go, enemyBullet, 20);

@@ -129,7 +129,7 @@ public class bossGunController : MonoBehaviour {
 			angle1 -= 90 - transform.parent.transform.localRotation.eulerAngles.y;
 			
 			if(!float.IsNaN(angle1) )
-				transform.localRotation = Quaternion.Lerp(transform.localRotation,Quaternion.Euler(baseRotation.eulerAngles.x - angle1, -180 -baseRotation.eulerAngles.y,180-baseRotation.eulerAngles.z),Time.deltaTime*5);
+				transform.localRotation = Quaternion.Lerp(transform.localRotation,Quaternion.Euler(baseRotation.x - angle1, -180 -baseRotation.y,180-baseRotation.z),Time.deltaTime*5);
 			}
 			else
 			{

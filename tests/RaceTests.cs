@@ -308,23 +308,24 @@ public class RaceTests
     {
         PlayerController pc = StartRace();
         bossController boss = ReachBossFight();
-        Input.SetKey(KeyCode.Space, true);
+        // The vehicle creeps at the boss on the ground, firing at its head.
+        pc.transform.position = new Vector3(boss.Head.transform.position.x + 24, pc.transform.position.y, 0);
+        Run("axis Horizontal -0.94", "key Space down");
         Assert.True(RunUntil(() => {
-            pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
             pc.bulletNum = pc.fullBullets;
             return boss.health < Constants.bossHealths[0];
-        }, 2));
+        }, 3));
         Assert.Equal(Constants.bossHealths[0] - 2, boss.health);
         Engine.Frame();
         Assert.True(boss.bGunControl.isFiring);
         Assert.True(boss.bGunControl.machineGunLoopSFX.isPlaying);
-        // Its bullets reach the vehicle, each taking an enemy bullet's damage off the shield.
+        // Its bullets keep reaching the vehicle, each taking an enemy bullet's damage off the shield.
         float shield = pc.shield;
         Assert.True(RunUntil(() => {
-            pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
-            return pc.shield < shield;
-        }, 2));
-        Assert.Equal(shield - pc.enemyBulletDamage, pc.shield);
+            pc.bulletNum = pc.fullBullets;
+            return pc.shield <= shield - 10 * pc.enemyBulletDamage;
+        }, 8));
+        Assert.Equal(shield - 10 * pc.enemyBulletDamage, pc.shield);
 
         Assert.True(RunUntil(() => {
             pc.transform.position = boss.Head.transform.position + new Vector3(6, 0, 0);
